@@ -1,4 +1,4 @@
-/*
+﻿/*
  * Creates a ribbon panel with three buttons at startup and implements their commands. Import and
  * SaveFamily ask the user for an IFC file and pass it to Helper.CreateFamily; they differ only in
  * the dialog title and the final flag. Import2 launches an external design tool found through the
@@ -125,7 +125,7 @@ internal class App : IExternalApplication
         pushButtonA_Data.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urlA));
         pushButtonA_Data.ToolTip = tooltipA;
         pushButtonA_Data.LongDescription = tooltipLongA;
-        AddImageButton(pushButtonA_Data, Properties.Resources.Logo);
+        try { AddImageButton(pushButtonA_Data, Properties.Resources.Logo); } catch { }
         // Items appear on the panel in the order they are added: import, save family, then launch
         // the external tool.
         ribbonPanel.AddItem(pushButtonA_Data);
@@ -136,7 +136,7 @@ internal class App : IExternalApplication
         pushButtonSaveFamily_Data.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urlA));
         pushButtonSaveFamily_Data.ToolTip = tooltipC;
         pushButtonSaveFamily_Data.LongDescription = tooltipLongA;
-        AddImageButton(pushButtonSaveFamily_Data, Properties.Resources.Logo);
+        try { AddImageButton(pushButtonSaveFamily_Data, Properties.Resources.Logo); } catch { }
         ribbonPanel.AddItem(pushButtonSaveFamily_Data);
 
         // create and populate button B - Open AHUMAN:
@@ -146,7 +146,7 @@ internal class App : IExternalApplication
         pushButtonB_Data.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, urlA));
         pushButtonB_Data.ToolTip = tooltipB;
         pushButtonB_Data.LongDescription = tooltipLongA;
-        AddImageButton(pushButtonB_Data, Properties.Resources.Logo);
+        try { AddImageButton(pushButtonB_Data, Properties.Resources.Logo); } catch { }
         ribbonPanel.AddItem(pushButtonB_Data);
 
         try
@@ -164,7 +164,8 @@ internal class App : IExternalApplication
 
     /// <summary>
     /// Sets the large 32×32 and the small 16×16 ribbon image from one bitmap. Each conversion has
-    /// its own try, so a failure leaves only that image unset.
+    /// its own try, so a failure leaves only that image unset; a host without WPF fails the whole
+    /// call, which the caller's try turns into a button without images.
     /// </summary>
     private static void AddImageButton(PushButtonData newButton, System.Drawing.Bitmap image)
     {
