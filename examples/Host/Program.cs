@@ -1,7 +1,7 @@
 // Example host: plays Revit's part for the SydeNia add-in over the Revit API stand-in. It loads the
 // add-in's App as Revit does, prints the ribbon it built, runs one command from its button and
 // prints what the project then holds.
-// Usage: Host.exe [import|savefamily|import2] [English|Czech|Russian|German] [idle seconds]
+// Usage: Host.exe [import|savefamily|import2] [English_USA|Czech|Russian|German] [idle seconds]
 using System;
 using System.Linq;
 using System.Reflection;

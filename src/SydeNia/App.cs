@@ -383,7 +383,7 @@ public class Import2 : IExternalCommand
                 // The default value of this per-user shell open command holds the tool's
                 // executable path.
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey(
-                           @"Software\System.Classes\LorberiaAHU\shell\open\command\"))
+                           @"Software\Classes\LorberiaAHU\shell\open\command\"))
                 {
                     if (key != null)
                     {
@@ -439,9 +439,7 @@ public class Import2 : IExternalCommand
 
                 // The URL is inserted into the localized format string; DefaultDesktopOnly shows
                 // the box on the default desktop.
-                if (System.Windows.MessageBox.Show(String.Format(logo, URL), titleT,
-                        System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Warning, System.Windows.MessageBoxResult.Yes,
-                        System.Windows.MessageBoxOptions.DefaultDesktopOnly) == System.Windows.MessageBoxResult.Yes)
+                if (AskDownload(String.Format(logo, URL), titleT))
                 {
                     Process.Start(new ProcessStartInfo(URL) {UseShellExecute = true});
                     return Result.Failed;
@@ -461,10 +459,10 @@ public class Import2 : IExternalCommand
             if (x.Count == 0)
             {
                 // With nothing selected, the tool is asked for a new unit, e.g. "-revit:new"
-                // "-outputpath:<temp>\LorberiaImport\Revit\" with a backslash before the closing
-                // quote.
+                // "-outputpath:<temp>\LorberiaImport\Revit\" with the directory separator (a
+                // backslash on Windows) before the closing quote.
                 p.StartInfo.Arguments = "\"-revit:new\" \"-outputpath:" +
-                                        Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit") + @"\""";
+                                        Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit") + Path.DirectorySeparatorChar + "\"";
             }
             else
             {
@@ -479,7 +477,7 @@ public class Import2 : IExternalCommand
                 if (fileName != null && code != null)
                 {
                     p.StartInfo.Arguments = "\"-revit:edit\" \"-outputpath:" +
-                                            Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit") + "\\\" " +
+                                            Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit") + Path.DirectorySeparatorChar + "\" " +
                                             $"\"{code.AsString()?.Replace("\"", "")}\" \"{fileName.AsString()?.Replace("\"", "")}\"";
                 }
                 else
@@ -506,6 +504,17 @@ public class Import2 : IExternalCommand
         }
 
         return Result.Succeeded;
+    }
+
+    /// <summary>
+    /// Asks in a WPF box whether to open the download page. The box is kept in its own method, so
+    /// a host without WPF fails only at this call, which Execute's catch ends.
+    /// </summary>
+    private static bool AskDownload(string text, string title)
+    {
+        return System.Windows.MessageBox.Show(text, title,
+                   System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Warning, System.Windows.MessageBoxResult.Yes,
+                   System.Windows.MessageBoxOptions.DefaultDesktopOnly) == System.Windows.MessageBoxResult.Yes;
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-/*
+﻿/*
  * Converts a text-based IFC product file into a Revit family. The file is read line by line, and
  * each recognised entity line becomes an object in a list for its type; those objects are then
  * linked to one another by matching their reference codes against each object's Kod. The linked
@@ -811,13 +811,7 @@ namespace SydeNia
                             message = string.Format(Language.LangEN[7], familyNameWithoutSpecialSymbols);
                             titulek = Language.LangEN[13];
                         }
-                        MessageBox.Show(
-                            message,
-                            titulek,
-                            MessageBoxButton.OK,
-                            MessageBoxImage.Warning,
-                            MessageBoxResult.OK,
-                            MessageBoxOptions.DefaultDesktopOnly);
+                        ShowWarning(message, titulek, false);
                         // This return ends the whole import. No family is created for any name.
                         return;
                     }
@@ -855,13 +849,7 @@ namespace SydeNia
                                 message = string.Format(Language.LangEN[8], familyNameWithoutSpecialSymbols);
                                 titulek = Language.LangEN[13];
                             }
-                            if (MessageBox.Show(
-                                message,
-                                titulek,
-                                MessageBoxButton.YesNo,
-                                MessageBoxImage.Warning,
-                                MessageBoxResult.Yes,
-                                MessageBoxOptions.DefaultDesktopOnly) != MessageBoxResult.Yes)
+                            if (!ShowWarning(message, titulek, true))
                             {
                                 return;
                             }
@@ -1198,9 +1186,8 @@ namespace SydeNia
                             // mapped item, plus two. For 3 relations and 2 mapped items the range
                             // is 7: one step after opening the template, two for geometry, three
                             // for properties and one after loading.
-                            ProgressBarControl.OtevriProgessBar();
-                            ProgressBarControl.NastavRozsah(terminalProp.Count + 2 + terminal.IFCPRODUCTDEFINITIONSHAPE_7.IFCSHAPEREPRESENTATION_3.IFCMAPPEDITEM_4.Count);
-
+                            Progress(() => ProgressBarControl.OtevriProgessBar());
+                            Progress(() => ProgressBarControl.NastavRozsah(terminalProp.Count + 2 + terminal.IFCPRODUCTDEFINITIONSHAPE_7.IFCSHAPEREPRESENTATION_3.IFCMAPPEDITEM_4.Count));
                             //načtu RFA soubor the rodiny
                             byte[] r;
                             // The template bytes are chosen from the running Revit version. Any
@@ -1314,8 +1301,7 @@ namespace SydeNia
                             // loading.
                             List<ParametrEdit> parametrEdits = new List<ParametrEdit>();
 
-                            ProgressBarControl.AktualizujPrBar();
-
+                            Progress(() => ProgressBarControl.AktualizujPrBar());
                             using (Transaction transaction = new Transaction(doc2, "Create Family"))
                             {
                                 transaction.Start();
@@ -1325,7 +1311,7 @@ namespace SydeNia
                                 foreach (IFCMAPPEDITEM map in terminal.IFCPRODUCTDEFINITIONSHAPE_7.IFCSHAPEREPRESENTATION_3.IFCMAPPEDITEM_4)
                                 {
                                     CreateGeometryAndTransform(map, lines, doc2, elementIdsJoin, konektors, IFCPOLYLINE, IFCCIRCLE, IFCMAPPEDITEM);
-                                    ProgressBarControl.AktualizujPrBar();
+                                    Progress(() => ProgressBarControl.AktualizujPrBar());
                                 }
 
                                 try
@@ -1570,7 +1556,7 @@ namespace SydeNia
                                         }
                                         // Each processed property relation advances the progress
                                         // bar by one step, even when it failed.
-                                        ProgressBarControl.AktualizujPrBar();
+                                        Progress(() => ProgressBarControl.AktualizujPrBar());
                                     }
                                     // The author from the file header becomes a type parameter
                                     // named by Import2.LorberiaFileName. An empty author adds
@@ -1620,7 +1606,7 @@ namespace SydeNia
                                 if (!(sb.ShowDialog() == System.Windows.Forms.DialogResult.OK))
                                 {
                                     doc2.Close(false);
-                                    ProgressBarControl.ZavriProgessBar();
+                                    Progress(() => ProgressBarControl.ZavriProgessBar());
                                     return;
                                 }
                                 SaveAsOptions opt = new SaveAsOptions();
@@ -1719,9 +1705,8 @@ namespace SydeNia
                                 }
                                 // This is the last progress step for the terminal, after which the
                                 // bar is closed. The next terminal opens a new one.
-                                ProgressBarControl.AktualizujPrBar();
-                                ProgressBarControl.ZavriProgessBar();
-
+                                Progress(() => ProgressBarControl.AktualizujPrBar());
+                                Progress(() => ProgressBarControl.ZavriProgessBar());
                                 // Placement happens only when at least one family in this run had
                                 // no instances in the project.
                                 if (openBool)
@@ -1822,7 +1807,7 @@ namespace SydeNia
                     // Assimilate merges the project transactions of all terminals into one
                     // undoable step.
                     trans.Assimilate();
-                    ProgressBarControl.ZavriProgessBar();
+                    Progress(() => ProgressBarControl.ZavriProgessBar());
                 }
             }
             catch
@@ -1832,6 +1817,37 @@ namespace SydeNia
                 // ends the import without a message.
                 return;
             }
+        }
+
+        /// <summary>
+        /// Runs one step of the WPF progress window. The step is a separate method, so a host
+        /// without WPF fails only inside it, and the import goes on without the window.
+        /// </summary>
+        private static void Progress(Action step)
+        {
+            try
+            {
+                step();
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// Shows the WPF warning box and tells whether the user answered Yes (or OK). The box is
+        /// kept in its own method, so a host without WPF fails only at this call, which the
+        /// caller's catch turns into the end of the import.
+        /// </summary>
+        private static bool ShowWarning(string message, string titulek, bool yesNo)
+        {
+            return MessageBox.Show(
+                message,
+                titulek,
+                yesNo ? MessageBoxButton.YesNo : MessageBoxButton.OK,
+                MessageBoxImage.Warning,
+                yesNo ? MessageBoxResult.Yes : MessageBoxResult.OK,
+                MessageBoxOptions.DefaultDesktopOnly) == (yesNo ? MessageBoxResult.Yes : MessageBoxResult.OK);
         }
     }
 }

@@ -72,7 +72,8 @@ namespace Autodesk.Revit.DB
         public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin)
         {
             var n = normal.Normalize();
-            var helper = Math.Abs(n.Z) < 0.9 ? XYZ.BasisZ : XYZ.BasisX;
+            // The arbitrary axis rule: near the Z axis X comes from Y × normal, else from Z × normal.
+            var helper = Math.Abs(n.X) < 1.0 / 64 && Math.Abs(n.Y) < 1.0 / 64 ? XYZ.BasisY : XYZ.BasisZ;
             var x = helper.CrossProduct(n).Normalize();
             return new Plane { Origin = origin, Normal = n, XVec = x, YVec = n.CrossProduct(x) };
         }
