@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Microsoft.Win32;
+using Xunit;
+
+namespace SydeNia.Tests
+{
+    public class CommandTests : IDisposable
+    {
+        private const string ToolKey = @"Software\Classes\LorberiaAHU\shell\open\command";
+        private static readonly string Output = Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit");
+
+        public CommandTests()
+        {
+            Registry.CurrentUser.DeleteSubKeyTree(@"Software\Classes\LorberiaAHU", false);
+            if (Directory.Exists(Output)) foreach (var f in Directory.GetFiles(Output)) File.Delete(f);
+        }
+
+        public void Dispose() => Registry.CurrentUser.DeleteSubKeyTree(@"Software\Classes\LorberiaAHU", false);
+
+        private static UIControlledApplication Start(Application app)
+        {
+            var controlled = new UIControlledApplication(app);
+            Assert.Equal(Result.Succeeded, new App().OnStartup(controlled));
+            return controlled;
+        }
+
+        private static Result Run(IExternalCommand command, UIApplication uiapp)
+        {
+            string message = "";
+            return command.Execute(new ExternalCommandData { Application = uiapp }, ref message, new ElementSet());
+        }
+
+        [Theory]
+        [InlineData(LanguageType.Czech, "Mandík\nimportovat IFC")]
+        [InlineData(LanguageType.Spanish, "Mandík\nIFC import")]
+        public void StartupMakesThreeButtonsInTheRevitLanguage(LanguageType language, string importText)
+        {
+            var panel = Assert.Single(Start(new Application("2023", language)).Panels);
+            Assert.Equal(new[] { "SydeNia.Import", "SydeNia.SaveFamily", "SydeNia.Import2" }, panel.Items.Select(b => b.ClassName));
+            Assert.Equal(importText, panel.Items[0].Text);
+            Assert.All(panel.Items, b => Assert.Equal(typeof(App).Assembly.Location, b.AssemblyName));
+            Assert.Equal(language, App.Lang);
+        }
+
+        [Theory]
+        [InlineData(true, 0)]
+        [InlineData(false, 1)]
+        public void FailureMessagesAreDeletedOnlyWhileTheFlagIsRaised(bool raised, int left)
+        {
+            var app = new Application("2023", LanguageType.English_USA);
+            Start(app);
+            var family = new Document(app, "Family1", true);
+            var accessor = new FailuresAccessor(family);
+            accessor.Messages.Add(new FailureMessageAccessor("Form has no volume."));
+            App.A.FailEnable = raised;
+            app.RaiseFailuresProcessing(family, accessor);
+            App.A.FailEnable = false;
+            Assert.Equal(left, accessor.GetFailureMessages().Count);
+        }
+
+        [Fact]
+        public void CommandsRefuseAFamilyDocument()
+        {
+            var app = new Application("2023", LanguageType.English_USA);
+            var uiapp = new UIApplication(app) { ActiveUIDocument = new UIDocument(new Document(app, "Family1", true)) };
+            Assert.Equal(Result.Failed, Run(new Import(), uiapp));
+            Assert.Equal(Result.Failed, Run(new SaveFamily(), uiapp));
+            Assert.Equal(Result.Failed, Run(new Import2(), uiapp));
+        }
+
+        [Fact]
+        public void Import2WithoutTheToolStartsNothing()
+        {
+            var uiapp = CreateFamilyTests.NewProject();
+            Run(new Import2(), uiapp);
+            Assert.True(Directory.Exists(Output));
+            File.Copy(CreateFamilyTests.Data("unit.ifc"), Path.Combine(Output, "unit.ifc"));
+            Thread.Sleep(1500);
+            uiapp.RaiseIdling();
+            Assert.Empty(uiapp.ActiveUIDocument.Document.Elements);
+        }
+
+        [Fact]
+        public void Import2ImportsWhatTheToolWrites()
+        {
+            var tool = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/AhuTool/ahutool"));
+            using (var key = Registry.CurrentUser.CreateSubKey(ToolKey)) key.SetValue("", "\"" + tool + "\" \"%1\"");
+            Environment.SetEnvironmentVariable("AHU_SAMPLE", CreateFamilyTests.Data("unit.ifc"));
+            var uiapp = CreateFamilyTests.NewProject();
+            Assert.Equal(Result.Succeeded, Run(new Import2(), uiapp));
+            var project = uiapp.ActiveUIDocument.Document;
+            for (var end = DateTime.Now.AddSeconds(20); DateTime.Now < end && !project.Elements.OfType<Family>().Any(); Thread.Sleep(200))
+                uiapp.RaiseIdling();
+            Assert.Equal("Sample AHU", Assert.Single(project.Elements.OfType<Family>()).Name);
+            Assert.False(File.Exists(Path.Combine(Output, "unit.ifc")));
+        }
+
+        [Fact]
+        public void Import2QueuesAFileOnce()
+        {
+            var command = new Import2();
+            Directory.CreateDirectory(Output);
+            File.Copy(CreateFamilyTests.Data("unit.ifc"), Path.Combine(Output, "unit.ifc"));
+            var created = typeof(Import2).GetMethod("Fw_Created", BindingFlags.NonPublic | BindingFlags.Instance);
+            var args = new FileSystemEventArgs(WatcherChangeTypes.Created, Output, "unit.ifc");
+            created.Invoke(command, new object[] { null, args });
+            created.Invoke(command, new object[] { null, new FileSystemEventArgs(WatcherChangeTypes.Changed, Output, "unit.ifc") });
+            var queue = (ConcurrentQueue<FileInfo>)typeof(Import2).GetField("queueA", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(command);
+            Assert.Single(queue);
+        }
+    }
+}
