@@ -66,6 +66,36 @@ namespace SydeNia.Tests
             Assert.Equal(left, accessor.GetFailureMessages().Count);
         }
 
+        /// <summary>Answers the command's dialogs as a user would: Enter on the note, then each path.</summary>
+        private static System.Diagnostics.Process Answer(params string[] paths)
+        {
+            var script = "sleep 3; xdotool key Return" + string.Concat(paths.Select(p => $"; sleep 3; xdotool type --delay 20 '{p}'; xdotool key Return"));
+            return System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("bash", $"-c \"{script}\"") { UseShellExecute = false });
+        }
+
+        [Fact]
+        public void ImportLoadsTheChosenFileIntoTheProject()
+        {
+            var uiapp = CreateFamilyTests.NewProject();
+            using (Answer(CreateFamilyTests.Data("unit.ifc")))
+                Assert.Equal(Result.Succeeded, Run(new Import(), uiapp));
+            Assert.Equal("Sample AHU", Assert.Single(uiapp.ActiveUIDocument.Document.Elements.OfType<Family>()).Name);
+        }
+
+        [Fact]
+        public void SaveFamilyWritesTheFamilyToTheChosenPath()
+        {
+            var uiapp = CreateFamilyTests.NewProject();
+            var rfa = Path.Combine(Path.GetTempPath(), "SydeNia saved.rfa");
+            File.Delete(rfa);
+            using (Answer(CreateFamilyTests.Data("unit.ifc"), rfa))
+                Assert.Equal(Result.Succeeded, Run(new SaveFamily(), uiapp));
+            var saved = File.ReadAllLines(rfa);
+            Assert.Equal(3, saved.Count(l => l.StartsWith("SOLID")));
+            Assert.Contains("PARAMETER\t3000003\tMANCode\tspec:string.text\ttype\tAHU-0042", saved);
+            Assert.Empty(uiapp.ActiveUIDocument.Document.Elements);
+        }
+
         [Fact]
         public void CommandsRefuseAFamilyDocument()
         {
