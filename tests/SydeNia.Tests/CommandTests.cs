@@ -66,10 +66,15 @@ namespace SydeNia.Tests
             Assert.Equal(left, accessor.GetFailureMessages().Count);
         }
 
-        /// <summary>Answers the command's dialogs as a user would: Enter on the note, then each path.</summary>
+        /// <summary>
+        /// Answers the command's dialogs as a user would, each once it is shown: Enter on the note,
+        /// then the path in the open and the save dialog.
+        /// </summary>
         private static System.Diagnostics.Process Answer(params string[] paths)
         {
-            var script = "sleep 3; xdotool key Return" + string.Concat(paths.Select(p => $"; sleep 3; xdotool type --delay 20 '{p}'; xdotool key Return"));
+            string Wait(string name) => $"timeout 60 xdotool search --sync --onlyvisible --name '{name}' >/dev/null; sleep 1; ";
+            var script = Wait("^OK$") + "xdotool key Return" + string.Concat(paths.Select((p, i) =>
+                $"; {Wait(i == 0 ? "^Open$" : "^Save As$")}xdotool type --delay 20 '{p}'; xdotool key Return"));
             return System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("bash", $"-c \"{script}\"") { UseShellExecute = false });
         }
 
