@@ -139,6 +139,26 @@ namespace SydeNia.Tests
         }
 
         [Fact]
+        public void Import2EditsTheSelectedUnit()
+        {
+            var tool = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/AhuTool/ahutool"));
+            using (var key = Registry.CurrentUser.CreateSubKey(ToolKey)) key.SetValue("", "\"" + tool + "\" \"%1\"");
+            Environment.SetEnvironmentVariable("AHU_SAMPLE", CreateFamilyTests.Data("unit.ifc"));
+            var uiapp = CreateFamilyTests.NewProject();
+            uiapp.ActiveUIDocument.PlacementPoints.Add(XYZ.Zero);
+            var project = uiapp.ActiveUIDocument.Document;
+            Helper.CreateFamily(CreateFamilyTests.Data("unit.ifc"), uiapp, uiapp.ActiveUIDocument, project, uiapp.Application, false);
+            uiapp.ActiveUIDocument.Selection.SetElementIds(project.Elements.OfType<FamilyInstance>().Select(i => i.Id).ToList());
+            var command = new Import2();
+            Assert.Equal(Result.Succeeded, Run(command, uiapp));
+            var started = (System.Diagnostics.Process)typeof(Import2).GetField("p", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(command);
+            Assert.Equal($"\"-revit:edit\" \"-outputpath:{Output}{Path.DirectorySeparatorChar}\" \"AHU-0042\" \"C:\\Projects\\unit.ahu\"", started.StartInfo.Arguments);
+            // The tool writes its file and exits before the next test begins.
+            for (var end = DateTime.Now.AddSeconds(20); DateTime.Now < end && !File.Exists(Path.Combine(Output, "unit.ifc")); Thread.Sleep(200)) { }
+            started.WaitForExit();
+        }
+
+        [Fact]
         public void Import2QueuesAFileOnce()
         {
             var command = new Import2();
