@@ -1,4 +1,4 @@
-﻿/*
+/*
  * Creates a ribbon panel with three buttons at startup and implements their commands. Import and
  * SaveFamily ask the user for an IFC file and pass it to Helper.CreateFamily; they differ only in
  * the dialog title and the final flag. Import2 launches an external design tool found through the

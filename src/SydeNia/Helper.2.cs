@@ -1,4 +1,4 @@
-﻿/*
+/*
  * Converts a text-based IFC product file into a Revit family. The file is read line by line, and
  * each recognised entity line becomes an object in a list for its type; those objects are then
  * linked to one another by matching their reference codes against each object's Kod. The linked
