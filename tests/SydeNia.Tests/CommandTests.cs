@@ -32,6 +32,14 @@ namespace SydeNia.Tests
             return controlled;
         }
 
+        /// <summary>Registers the tool stand-in, which writes the sample, as the design tool.</summary>
+        private static void RegisterTool()
+        {
+            var tool = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/AhuTool/ahutool"));
+            using (var key = Registry.CurrentUser.CreateSubKey(ToolKey)) key.SetValue("", "\"" + tool + "\" \"%1\"");
+            Environment.SetEnvironmentVariable("AHU_SAMPLE", CreateFamilyTests.Data("unit.ifc"));
+        }
+
         private static Result Run(IExternalCommand command, UIApplication uiapp)
         {
             string message = "";
@@ -126,9 +134,7 @@ namespace SydeNia.Tests
         [Fact]
         public void Import2ImportsWhatTheToolWrites()
         {
-            var tool = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/AhuTool/ahutool"));
-            using (var key = Registry.CurrentUser.CreateSubKey(ToolKey)) key.SetValue("", "\"" + tool + "\" \"%1\"");
-            Environment.SetEnvironmentVariable("AHU_SAMPLE", CreateFamilyTests.Data("unit.ifc"));
+            RegisterTool();
             var uiapp = CreateFamilyTests.NewProject();
             Assert.Equal(Result.Succeeded, Run(new Import2(), uiapp));
             var project = uiapp.ActiveUIDocument.Document;
@@ -141,13 +147,11 @@ namespace SydeNia.Tests
         [Fact]
         public void Import2EditsTheSelectedUnit()
         {
-            var tool = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/AhuTool/ahutool"));
-            using (var key = Registry.CurrentUser.CreateSubKey(ToolKey)) key.SetValue("", "\"" + tool + "\" \"%1\"");
-            Environment.SetEnvironmentVariable("AHU_SAMPLE", CreateFamilyTests.Data("unit.ifc"));
+            RegisterTool();
             var uiapp = CreateFamilyTests.NewProject();
             uiapp.ActiveUIDocument.PlacementPoints.Add(XYZ.Zero);
             var project = uiapp.ActiveUIDocument.Document;
-            Helper.CreateFamily(CreateFamilyTests.Data("unit.ifc"), uiapp, uiapp.ActiveUIDocument, project, uiapp.Application, false);
+            CreateFamilyTests.Import("unit.ifc", uiapp);
             uiapp.ActiveUIDocument.Selection.SetElementIds(project.Elements.OfType<FamilyInstance>().Select(i => i.Id).ToList());
             var command = new Import2();
             Assert.Equal(Result.Succeeded, Run(command, uiapp));

@@ -22,7 +22,7 @@ namespace SydeNia.Tests
             return new UIApplication(app) { ActiveUIDocument = new UIDocument(app.NewProjectDocument("Project1")) };
         }
 
-        private static Document Import(string file, UIApplication uiapp)
+        internal static Document Import(string file, UIApplication uiapp)
         {
             var doc = uiapp.ActiveUIDocument.Document;
             Helper.CreateFamily(Data(file), uiapp, uiapp.ActiveUIDocument, doc, uiapp.Application, false);
