@@ -242,7 +242,7 @@ public class Import : IExternalCommand
     /// <summary>
     /// Refuses family documents, shows an informational note, lets the user pick one .ifc file and
     /// passes its path to Helper.CreateFamily with false as the last argument. Cancelling the
-    /// dialog returns Failed; any exception is swallowed and the command reports Succeeded.
+    /// dialog returns Failed; an exception lowers the flag and returns Failed with its message.
     /// </summary>
     public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
     {
@@ -301,8 +301,11 @@ public class Import : IExternalCommand
                 App.A.FailEnable = false;
             }
         }
-        catch
+        catch (Exception e)
         {
+            App.A.FailEnable = false;
+            message = e.Message;
+            return Result.Failed;
         }
 
         return Result.Succeeded;
@@ -340,6 +343,11 @@ public class Import2 : IExternalCommand
     private ConcurrentQueue<FileInfo> queueA = new ConcurrentQueue<FileInfo>();
     private UIApplication uiapp;
     private static String LorberiaImport = "LorberiaImport";
+    /// <summary>
+    /// Closes a quoted argument that ends with the directory separator. Windows argument parsing
+    /// reads a backslash before a quote as an escape, so there the backslash is doubled.
+    /// </summary>
+    private static readonly string EndQuote = Path.DirectorySeparatorChar == '\\' ? "\\\"" : "\"";
     /// <summary>
     /// Type parameter names read from a selected instance's family type. The current names are
     /// tried first, then the legacy ones.
@@ -459,10 +467,10 @@ public class Import2 : IExternalCommand
             if (x.Count == 0)
             {
                 // With nothing selected, the tool is asked for a new unit, e.g. "-revit:new"
-                // "-outputpath:<temp>\LorberiaImport\Revit\" with the directory separator (a
-                // backslash on Windows) before the closing quote.
+                // "-outputpath:<temp>\LorberiaImport\Revit\\" with the directory separator before
+                // the closing quote, doubled where it is a backslash (EndQuote).
                 p.StartInfo.Arguments = "\"-revit:new\" \"-outputpath:" +
-                                        Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit") + Path.DirectorySeparatorChar + "\"";
+                                        Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit") + Path.DirectorySeparatorChar + EndQuote;
             }
             else
             {
@@ -477,7 +485,7 @@ public class Import2 : IExternalCommand
                 if (fileName != null && code != null)
                 {
                     p.StartInfo.Arguments = "\"-revit:edit\" \"-outputpath:" +
-                                            Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit") + Path.DirectorySeparatorChar + "\" " +
+                                            Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit") + Path.DirectorySeparatorChar + EndQuote + " " +
                                             $"\"{code.AsString()?.Replace("\"", "")}\" \"{fileName.AsString()?.Replace("\"", "")}\"";
                 }
                 else
@@ -499,8 +507,10 @@ public class Import2 : IExternalCommand
             Thread thread = new Thread(OnUpdateUI);
             thread.Start();
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            message = e.Message;
+            return Result.Failed;
         }
 
         return Result.Succeeded;
@@ -603,7 +613,8 @@ public class Import2 : IExternalCommand
 
     /// <summary>
     /// Opening for read fails with IOException while another process holds the file exclusively.
-    /// Only that exception counts as locked; any other exception reaches the caller.
+    /// Only that exception counts as locked, and only while the file still exists; any other
+    /// exception reaches the caller.
     /// </summary>
     private bool IsFileLocked(FileInfo file)
     {
@@ -614,7 +625,7 @@ public class Import2 : IExternalCommand
         }
         catch (IOException)
         {
-            return true;
+            return File.Exists(file.FullName);
         }
         finally
         {
@@ -674,8 +685,8 @@ public class SaveFamily : IExternalCommand
     #region Public methods
 
     /// <summary>
-    /// Refuses family documents. Cancelling the file dialog returns Failed; any exception is
-    /// swallowed and the command reports Succeeded.
+    /// Refuses family documents. Cancelling the file dialog returns Failed; an exception lowers
+    /// the flag and returns Failed with its message.
     /// </summary>
     public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
     {
@@ -733,8 +744,11 @@ public class SaveFamily : IExternalCommand
                 App.A.FailEnable = false;
             }
         }
-        catch
+        catch (Exception e)
         {
+            App.A.FailEnable = false;
+            message = e.Message;
+            return Result.Failed;
         }
 
         return Result.Succeeded;

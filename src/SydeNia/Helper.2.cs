@@ -747,9 +747,8 @@ namespace SydeNia
                 }
                 foreach (IFCCOMPOSITECURVE item in IFCCOMPOSITECURVE)
                 {
-                    // Segments are taken in the order they appear in the file, not in the order
-                    // the composite curve lists them.
-                    item.IFCCOMPOSITECURVESEGMENT_1 = IFCCOMPOSITECURVESEGMENT.Where(a => item.IFCCOMPOSITECURVESEGMENT_1ST.Contains(a.Kod)).ToList();
+                    // Segments are taken in the order the composite curve lists them.
+                    item.IFCCOMPOSITECURVESEGMENT_1 = IFCCOMPOSITECURVESEGMENT.Where(a => item.IFCCOMPOSITECURVESEGMENT_1ST.Contains(a.Kod)).OrderBy(a => item.IFCCOMPOSITECURVESEGMENT_1ST.IndexOf(a.Kod)).ToList();
                 }
                 foreach (IFCCOMPOSITECURVESEGMENT item in IFCCOMPOSITECURVESEGMENT)
                 {
@@ -817,10 +816,10 @@ namespace SydeNia
                     }
                     else
                     {
-                        // load is true when the project has no family instance with this name.
-                        // familyLoad keeps one flag per name, and placement later happens only if
-                        // every flag is true.
-                        bool load = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).FirstOrDefault(a => a.Name == familyNameWithoutSpecialSymbols) == null;
+                        // load is true when the project has no instance of a family with this
+                        // name. familyLoad keeps one flag per name, and placement later happens
+                        // only if every flag is true.
+                        bool load = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().FirstOrDefault(a => a.Symbol.FamilyName == familyNameWithoutSpecialSymbols) == null;
                         familyLoad.Add(load);
                         // When the family is being loaded into a project that already holds
                         // instances of it, the user must confirm with Yes. Any other answer ends
@@ -1615,6 +1614,10 @@ namespace SydeNia
                                 opt.OverwriteExistingFile = true;
 
                                 doc2.SaveAs(sb.FileName, opt);
+                                // The saved family is closed, and the temp copy it came from is
+                                // removed; a delete failure leaves the copy behind.
+                                doc2.Close(false);
+                                try { System.IO.File.Delete(temp); } catch { }
                             }
                             else
                             {
@@ -1747,11 +1750,11 @@ namespace SydeNia
 
                                             }
 
-                                            // All instances whose name matches the family name are
-                                            // collected, together with their insertion points. A
-                                            // non-point-based instance makes the point lookup
-                                            // throw, and první then stays true.
-                                            List<FamilyInstance> ffamilyInstances = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Where(a => a.Name == f.Name).Cast<FamilyInstance>().ToList();
+                                            // All instances of the family are collected, together
+                                            // with their insertion points. A non-point-based
+                                            // instance makes the point lookup throw, and první then
+                                            // stays true.
+                                            List<FamilyInstance> ffamilyInstances = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(a => a.Symbol.FamilyName == f.Name).ToList();
                                             instances.AddRange(ffamilyInstances);
                                             isInstances.AddRange(ffamilyInstances.Select(a => (a.Location as LocationPoint).Point));
                                             // Setting první to false switches every following

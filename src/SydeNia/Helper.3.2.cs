@@ -311,9 +311,8 @@ namespace SydeNia
                             // where they sit.
                             foo = ConnectorElement.CreateElectricalConnector(docFam, ElectricalSystemType.PowerBalanced,
                                 re);
-                            // The pole count is written as the fixed value 31, whatever the record
-                            // holds.
-                            foo.get_Parameter(BuiltInParameter.RBS_ELEC_NUMBER_OF_POLES).Set(31);
+                            // The pole count is the record's phase count, 1 or 3.
+                            foo.get_Parameter(BuiltInParameter.RBS_ELEC_NUMBER_OF_POLES).Set((int)item1.faze_numb_4);
                             // Sets the "Cable type" family parameter from cable_7.
                             // FamilyManager.Set writes to the current family type, not to the
                             // connector.

@@ -2,7 +2,7 @@
  * Places the geometry of one mapped item in a family document. It reads the item's origin point
  * and any axis directions it gives, then builds solids, model lines and circles for each volume,
  * polyline and circle whose code is listed in the item's representation map, and calls itself for
- * nested mapped items. Solids are created first and then moved by the origin point, while lines
+ * nested mapped items, handing them its own frame. Solids are created first and then moved by the origin point, while lines
  * and circles have the point added to their coordinates directly. Ids of created solids are
  * collected in the shared eid list, and one connector element is passed from each CreateConnector
  * call to the next.
@@ -59,12 +59,12 @@ namespace SydeNia
 
         #region CreateGeometry       
 
-        private static void CreateGeometryAndTransform(IFCMAPPEDITEM imap, List<Volume> VolumeList, Document docFam, List<ElementId> eid, List<KONEKTOR> List_KONEKTOR, List<IFCPOLYLINE> List_IFCPOLYLINE, List<IFCCIRCLE> List_IFCCIRCLE, List<IFCMAPPEDITEM> List_IFCMAPPEDITEM)
+        private static void CreateGeometryAndTransform(IFCMAPPEDITEM imap, List<Volume> VolumeList, Document docFam, List<ElementId> eid, List<KONEKTOR> List_KONEKTOR, List<IFCPOLYLINE> List_IFCPOLYLINE, List<IFCCIRCLE> List_IFCCIRCLE, List<IFCMAPPEDITEM> List_IFCMAPPEDITEM, Transform parent = null)
         {
             List<string> obsah = imap.IFCREPRESENTATIONMAP_1.IFCSHAPEREPRESENTATION_2.IFCREPRESENTATIONMAP_4ST;
             XYZ bod = imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCCARTESIANPOINT_3.Point;
-            // Any basis vector the item does not supply stays the unit axis, and rotation records
-            // whether at least one direction was given.
+            // Any basis vector the item does not supply stays the unit axis, except Y, which
+            // follows from Z and X. rotation records whether at least one direction was given.
             Transform tran = Transform.Identity;
             bool rotation = false;
             if (imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_X != null)
@@ -81,6 +81,20 @@ namespace SydeNia
             {
                 rotation = true;
                 tran.BasisZ = imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_Z.Direction;
+            }
+            if (imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_Y == null)
+            {
+                tran.BasisY = tran.BasisZ.CrossProduct(tran.BasisX);
+            }
+            // A nested item lies in its parent's frame: the parent's axes turn its point and axes,
+            // and the parent's point is added.
+            if (parent != null)
+            {
+                rotation = rotation || !parent.BasisX.IsAlmostEqualTo(XYZ.BasisX) || !parent.BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
+                bod = parent.OfPoint(bod);
+                tran.BasisX = parent.OfVector(tran.BasisX);
+                tran.BasisY = parent.OfVector(tran.BasisY);
+                tran.BasisZ = parent.OfVector(tran.BasisZ);
             }
             // Kept outside the loop so each CreateConnector call receives the connector returned
             // for the previous volume.
@@ -165,10 +179,11 @@ namespace SydeNia
 
             
             // Nested items share the same lists and eid, so all their solids collect in one place.
-            // Each nested item is placed using only its own point and axes.
+            // Each nested item is placed in this item's frame, its point and axes.
+            tran.Origin = bod;
             foreach (IFCMAPPEDITEM imap2 in List_IFCMAPPEDITEM.Where(a => obsah.Contains(a.Kod)))
             {
-                CreateGeometryAndTransform(imap2, VolumeList, docFam, eid, List_KONEKTOR, List_IFCPOLYLINE, List_IFCCIRCLE, List_IFCMAPPEDITEM);
+                CreateGeometryAndTransform(imap2, VolumeList, docFam, eid, List_KONEKTOR, List_IFCPOLYLINE, List_IFCCIRCLE, List_IFCMAPPEDITEM, tran);
             }
         }
         #endregion

@@ -191,9 +191,9 @@ namespace SydeNia
                         line3 = Line.CreateUnbound(point, new XYZ(0, 1, 0));
                         line3.MakeBound(0, angle * 1000 / 304.8 * CustomIndex.Jednotky);
                         pos = points1[0].Y;
-                        zmena = new XYZ(points1[0].Z, points1[0].Y, 0);
-                        if (i != points1.Count - 1) { Line = Line.CreateBound(new XYZ(points1[i].Z, points1[i].Y, 0), new XYZ(points1[i + 1].Z, points1[i + 1].Y, 0)); }
-                        else { Line = Line.CreateBound(new XYZ(points1[i].Z, points1[i].Y, 0), new XYZ(points1[0].Z, points1[0].Y, 0)); }
+                        zmena = new XYZ(points1[0].Z, points1[0].X, 0);
+                        if (i != points1.Count - 1) { Line = Line.CreateBound(new XYZ(points1[i].Z, points1[i].X, 0), new XYZ(points1[i + 1].Z, points1[i + 1].X, 0)); }
+                        else { Line = Line.CreateBound(new XYZ(points1[i].Z, points1[i].X, 0), new XYZ(points1[0].Z, points1[0].X, 0)); }
                         Row.Append(Line);
                     }
                 }

@@ -109,9 +109,8 @@ namespace SydeNia
 
             var res = helpAA.aa(line);
             IFCCOLOURRGB_1ST = res[0];
-            // double.Parse throws FormatException when the second field is not a number, for
-            // example "$"; there is no TryParse fallback here.
-            Visibility_2 = double.Parse(res[1], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+            // An unset transparency, "$", counts as 0, fully opaque.
+            Visibility_2 = double.TryParse(res[1], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out double visibility) ? visibility : 0;
             Nothing_3 = res[2];
             Nothing_4 = res[3];
             Nothing_5 = res[4];

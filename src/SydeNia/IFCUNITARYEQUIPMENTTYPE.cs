@@ -50,7 +50,9 @@ namespace SydeNia
         /// <summary>
         /// Splits a record's argument text into top-level fields. Quoted text is swapped out first,
         /// so commas or parentheses inside it never split a field; parenthesised lists go next,
-        /// then commas. For example, "'a,b',#3,(#7,#8),$" gives "a,b", "#3", "#7,#8", "$".
+        /// then commas. For example, "'a,b',#3,(#7,#8),$" gives "a,b", "#3", "#7,#8", "$". Only the
+        /// outer parentheses of a field are taken off, so a nested list keeps its inner ones, and a
+        /// typed value such as IFCLABEL('x') gives its value, x.
         /// </summary>
         internal static string[] aa(string s)
         {
@@ -65,29 +67,30 @@ namespace SydeNia
             }
             
             //take all in internal () and remove them, and save
-            var res1 = string.Join("", res).Split('(', ')');
-            var IFCREPRESENTATIONMAP = new string[res1.Length / 2];
-            for (int i = 0; i < IFCREPRESENTATIONMAP.Length; i++)
+            var res1 = string.Join("", res);
+            var IFCREPRESENTATIONMAP = new List<string>();
+            var outside = new System.Text.StringBuilder();
+            for (int i = 0, depth = 0, start = 0; i < res1.Length; i++)
             {
-                IFCREPRESENTATIONMAP[i] = res1[i * 2 + 1];
-                res1[i * 2 + 1] = "$$$$**&&&&";
+                if (res1[i] == '(' && depth++ == 0) start = i + 1;
+                else if (res1[i] == ')' && --depth == 0) { IFCREPRESENTATIONMAP.Add(res1.Substring(start, i - start)); outside.Append("$$$$**&&&&"); }
+                else if (depth == 0) outside.Append(res1[i]);
             }
             //take all other parameters
-            var res2 = string.Join("", res1).Split(',');
+            var res2 = outside.ToString().Split(',');
             int c = 0, c2 = 0;
             for (int i = 0; i < res2.Length; i++)
             {
                 // Placeholders are restored in the order they were taken out, so the counters c
-                // and c2 pair each one with its saved text.
-                if (res2[i] == "$$$$**&&&&")
+                // and c2 pair each one with its saved text, also where a text stands in a list.
+                if (res2[i].EndsWith("$$$$**&&&&"))
                 {
                     res2[i] = IFCREPRESENTATIONMAP[c];
                     c++;
                 }
-                if (res2[i] == "$$$$&&&&")
+                for (int k; (k = res2[i].IndexOf("$$$$&&&&")) >= 0; c2++)
                 {
-                    res2[i] = text[c2];
-                    c2++;
+                    res2[i] = res2[i].Remove(k, 8).Insert(k, text[c2]);
                 }
             }
 

@@ -132,12 +132,11 @@ namespace SydeNia
             labProgressBarText.Dispatcher.Invoke(new ProgressBarDelegate(TextProgressNull), DispatcherPriority.Render);
         }
         /// <summary>
-        /// This writes the text into the percentage label, not into labProgressBarText. The next
-        /// AktualizujPrBar call overwrites it with a percentage.
+        /// This writes the text into labProgressBarText, beside the percentage label.
         /// </summary>
         public static void NastavText(string text)
         {
-            labProgressBar.Dispatcher.Invoke(new Action(() => { labProgressBar.Content = text; }), DispatcherPriority.Render);
+            labProgressBarText.Dispatcher.Invoke(new Action(() => { labProgressBarText.Content = text; }), DispatcherPriority.Render);
             AktualizujPrBarPrazdna();
         }
         /// <summary>

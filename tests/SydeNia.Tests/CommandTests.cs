@@ -107,6 +107,8 @@ namespace SydeNia.Tests
             Assert.Equal(3, saved.Count(l => l.StartsWith("SOLID")));
             Assert.Contains("PARAMETER\t3000003\tMANCode\tspec:string.text\ttype\tAHU-0042", saved);
             Assert.Empty(uiapp.ActiveUIDocument.Document.Elements);
+            Assert.Single(uiapp.Application.Documents.OfType<Document>());
+            Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "Sample AHU.rfa")));
         }
 
         [Fact]

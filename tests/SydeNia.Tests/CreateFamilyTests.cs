@@ -60,6 +60,32 @@ namespace SydeNia.Tests
             var instance = Assert.Single(project.Elements.OfType<FamilyInstance>());
             Assert.True(((LocationPoint)instance.Location).Point.IsAlmostEqualTo(new XYZ(1, 2, 0)));
             Assert.Equal(0.001, CustomIndex.Jednotky);
+
+            // The family is placed now, so a second import waits for the user's Yes to reload it;
+            // no box answers here, so nothing is reloaded.
+            var source = family.Source;
+            Import("unit.ifc", uiapp);
+            Assert.Same(source, family.Source);
+        }
+
+        [Fact]
+        public void NestedItemsFollowTheirParentAndEveryUnitIsPlaced()
+        {
+            var uiapp = NewProject();
+            uiapp.ActiveUIDocument.PlacementPoints.Add(new XYZ(1, 2, 0));
+            var project = Import("mapped.ifc", uiapp);
+
+            var families = project.Elements.OfType<Family>().ToList();
+            Assert.Equal(new[] { "First AHU", "Second AHU" }, families.Select(f => f.Name).OrderBy(n => n));
+            var placed = project.Elements.OfType<FamilyInstance>().ToList();
+            Assert.Equal(new[] { "First AHU", "Second AHU" }, placed.Select(i => i.Symbol.FamilyName).OrderBy(n => n));
+            Assert.All(placed, i => Assert.True(((LocationPoint)i.Location).Point.IsAlmostEqualTo(new XYZ(1, 2, 0))));
+
+            var line = Assert.Single(families[0].Source.Elements.OfType<ModelCurve>()).GeometryCurve;
+            Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(19, 10, 0)), line.GetEndPoint(0).ToString());
+            Assert.True(line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(18, 10, 0)), line.GetEndPoint(1).ToString());
+            var connector = Assert.Single(families[0].Source.Elements.OfType<ConnectorElement>());
+            Assert.Equal(3, connector.get_Parameter(BuiltInParameter.RBS_ELEC_NUMBER_OF_POLES).AsInteger());
         }
 
         [Fact]
@@ -102,6 +128,10 @@ namespace SydeNia.Tests
             Assert.Equal(("#26", "e1", 600.0, 400.0), (rectangular.Objem_1, rectangular.Konektor_2ST, rectangular.Diameter_Width_numb_4, rectangular.Height_numb_5));
             var round = new KONEKTOR("/*||(#41,'i1',250,1.5,'120')*/");
             Assert.Equal((250.0, 0.0, 1.5, 120.0), (round.Diameter_Width_numb_4, round.Height_numb_5, round.flow_9, round.pressure_10));
+            var rendering = new IFCSURFACESTYLERENDERING("#61= IFCSURFACESTYLERENDERING(#60,$,IFCNORMALISEDRATIOMEASURE(0.65),$,$,$,IFCNORMALISEDRATIOMEASURE(0.25),IFCSPECULAREXPONENT(64.),.NOTDEFINED.);");
+            Assert.Equal((0.0, "0.65", "0.25"), (rendering.Visibility_2, rendering.Nothing_3, rendering.Nothing_7));
+            Assert.Equal(new[] { "a", "#3", "x,(#1,#2)", "b" }, helpAA.aa("#9= IFCX('a',#3,('x',(#1,#2)),'b');"));
+
             var electric = new KONEKTOR("/*||(#56,'ep1',3,400,16,'CYKY 5x2,5','C16')*/");
             Assert.Equal((3.0, 400.0, 16.0, "CYKY 5x2,5", "C16"), (electric.faze_numb_4, electric.voltage_numb_5, electric.amp_numb_6, electric.cable_7, electric.jisteni_8));
         }
@@ -127,6 +157,12 @@ namespace SydeNia.Tests
                 var arc = Assert.IsType<Arc>(curves[1]);
                 Assert.Equal(1 / 304.8, arc.Radius, 9);
                 Assert.Equal(1000 / 304.8, sweep.Path.Cast<Curve>().Single().Length, 9);
+
+                // Along +Y, a square lying across the path keeps its size.
+                var square = new List<XYZ> { new XYZ(0, 1, 0), new XYZ(2, 1, 0), new XYZ(2, 1, 2), new XYZ(0, 1, 2) };
+                var alongY = (Sweep)family.GetElement(Helper.Create(family, new List<XYZ> { XYZ.BasisY, XYZ.BasisX }, null, XYZ.BasisY, 1, XYZ.Zero, null, null, 0, 0, square, null, null, null, false, 0));
+                Assert.All(alongY.ProfileSketch.Profile.Cast<CurveArray>().Single().Cast<Curve>(), c => Assert.Equal(2, c.Length, 9));
+                Assert.Equal(4, alongY.Solid.Volume / (1000 / 304.8), 9);
                 t.Commit();
             }
         }
