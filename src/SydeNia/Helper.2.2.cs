@@ -462,10 +462,9 @@ namespace SydeNia
                 }
                 foreach (var item in compositeCurves)
                 {
-                    // Segments come out in file order, not in the order the composite curve lists
-                    // them, so the profile pieces are assembled in the order the segment lines
-                    // appear in the file.
-                    item.IFCCOMPOSITECURVESEGMENT_1 = compositeCurveSegments.Where(a => item.IFCCOMPOSITECURVESEGMENT_1ST.Contains(a.Kod)).ToList();
+                    // Segments come out in the order the composite curve lists them, so the
+                    // profile pieces are assembled along the curve.
+                    item.IFCCOMPOSITECURVESEGMENT_1 = compositeCurveSegments.Where(a => item.IFCCOMPOSITECURVESEGMENT_1ST.Contains(a.Kod)).OrderBy(a => item.IFCCOMPOSITECURVESEGMENT_1ST.IndexOf(a.Kod)).ToList();
                 }
                 foreach (var item in compositeCurveSegments)
                 {
@@ -512,10 +511,10 @@ namespace SydeNia
                         return;
                     }
                     //can reload in project?
-                    var project = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance))
-                        .FirstOrDefault(a => a.Name == familyNameWithoutSpecialSymbols);
-                    // A family counts as new when no family instance in the project carries this
-                    // name. One existing family among the names later turns off interactive
+                    var project = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                        .FirstOrDefault(a => a.Symbol.FamilyName == familyNameWithoutSpecialSymbols);
+                    // A family counts as new when the project holds no instance of a family with
+                    // this name. One existing family among the names later turns off interactive
                     // placement for all of them.
                     bool createdNewFamily = project == null;
                     famnames.Add(createdNewFamily);
@@ -1217,6 +1216,10 @@ namespace SydeNia
                                 saveAsOptions.OverwriteExistingFile = true;
 
                                 source.SaveAs(sd.FileName, saveAsOptions);
+                                // The saved family is closed, and the temp copy it came from is
+                                // removed; a delete failure leaves the copy behind.
+                                source.Close(false);
+                                try { System.IO.File.Delete(invisiblePoint); } catch { }
                             }
                             else
                             {
@@ -1300,12 +1303,12 @@ namespace SydeNia
                                             // exception is caught here so the instances placed so
                                             // far are still collected.
                                             try { if (!famnames.Contains(false)) { uidoc.PromptForFamilyInstancePlacement(s); } } catch { }
-                                            // Instances are collected by name after placement, and
-                                            // their location points become the origins for later
-                                            // terminals. An instance without a point location
+                                            // Instances are collected by family after placement,
+                                            // and their location points become the origins for
+                                            // later terminals. An instance without a point location
                                             // throws here and leaves createFamily true, so the
                                             // next terminal prompts again.
-                                            var afis = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Where(a => a.Name == f.Name).Cast<FamilyInstance>().ToList();
+                                            var afis = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(a => a.Symbol.FamilyName == f.Name).ToList();
                                             createdFamilyInstance.AddRange(afis);
                                             origins.AddRange(afis.Select(a => (a.Location as LocationPoint).Point));
                                             createFamily = false;

@@ -333,24 +333,24 @@ namespace SydeNia
                     }
                     else if (direction.IsAlmostEqualTo(new XYZ(0, 1, 0)))
                     {
-                        // Along Y: the path runs along world Y with the same (Z, Y) mapping, and
-                        // the height is the first point's Y. Unlike the X case, no mirroring is
-                        // set.
+                        // Along Y: the path runs along world Y with the profile mapped to (Z, X),
+                        // and the height is the first point's Y. Unlike the X case, no mirroring
+                        // is set.
                         straightLine = Line.CreateUnbound(point, new XYZ(0, 1, 0));
                         straightLine.MakeBound(0, ((angle * 1000) / 304.8 * CustomIndex.Jednotky));
 
                         height = points1[0].Y;
 
-                        startPlanePoint = new XYZ(points1[0].Z, points1[0].Y, 0);
+                        startPlanePoint = new XYZ(points1[0].Z, points1[0].X, 0);
                         if (i != points1.Count - 1)
                         {
-                            var line11 = Line.CreateBound(new XYZ(points1[i].Z, points1[i].Y, 0), new XYZ(points1[i + 1].Z, points1[i + 1].Y, 0));
+                            var line11 = Line.CreateBound(new XYZ(points1[i].Z, points1[i].X, 0), new XYZ(points1[i + 1].Z, points1[i + 1].X, 0));
 
                             array.Append(line11);
                         }
                         else
                         {
-                            var line11 = Line.CreateBound(new XYZ(points1[i].Z, points1[i].Y, 0), new XYZ(points1[0].Z, points1[0].Y, 0));
+                            var line11 = Line.CreateBound(new XYZ(points1[i].Z, points1[i].X, 0), new XYZ(points1[0].Z, points1[0].X, 0));
 
                             array.Append(line11);
                         }

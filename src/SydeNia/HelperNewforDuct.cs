@@ -15,14 +15,15 @@ namespace SydeNia
                                                        List<KONEKTOR>List_KONEKTOR, 
                                                        List<IFCPOLYLINE> List_IFCPOLYLINE,
                                                        List<IFCCIRCLE> List_IFCCIRCLE,
-                                                       List<IFCMAPPEDITEM> List_IFCMAPPEDITEM
+                                                       List<IFCMAPPEDITEM> List_IFCMAPPEDITEM,
+                                                       Autodesk.Revit.DB.Transform parent = null
                                                        )
         {
             List<string> obsah = imap.IFCREPRESENTATIONMAP_1.IFCSHAPEREPRESENTATION_2.IFCREPRESENTATIONMAP_4ST;
             XYZ point_IFCCARTESIANPOINT = imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCCARTESIANPOINT_3.Point;
             Autodesk.Revit.DB.Transform t = Autodesk.Revit.DB.Transform.Identity;
-            // Axes the operator leaves out keep their identity values, so a lone X direction still
-            // yields a full basis.
+            // Axes the operator leaves out keep their identity values, except Y, which follows
+            // from Z and X, so a lone X direction still yields a full basis.
             bool t_exist = false;
             if (imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_X != null)
             {
@@ -37,6 +38,20 @@ namespace SydeNia
             if (imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_Z != null)
             {
                 t_exist = true; t.BasisZ = imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_Z.Direction;
+            }
+            if (imap.IFCCARTESIANTRANSFORMATIONOPERATOR3D_2.IFCDIRECTION_Y == null)
+            {
+                t.BasisY = t.BasisZ.CrossProduct(t.BasisX);
+            }
+            // A nested item lies in its parent's frame: the parent's axes turn its point and axes,
+            // and the parent's point is added.
+            if (parent != null)
+            {
+                t_exist = t_exist || !parent.BasisX.IsAlmostEqualTo(XYZ.BasisX) || !parent.BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
+                point_IFCCARTESIANPOINT = parent.OfPoint(point_IFCCARTESIANPOINT);
+                t.BasisX = parent.OfVector(t.BasisX);
+                t.BasisY = parent.OfVector(t.BasisY);
+                t.BasisZ = parent.OfVector(t.BasisZ);
             }
             Autodesk.Revit.DB.ConnectorElement conn = null;
 
@@ -145,9 +160,10 @@ namespace SydeNia
              //IFCMAPPEDITEM in IFCMAPPEDITEM
             foreach (IFCMAPPEDITEM mappedItem in List_IFCMAPPEDITEM.Where(a => obsah.Contains(a.Kod)))
             {
-                // Nested items are placed with their own operator; the parent's point and axes are
-                // not passed into the call.
-                CreateGeometryAndTransform(mappedItem, VolumeList, docFam, eid, List_KONEKTOR, List_IFCPOLYLINE, List_IFCCIRCLE, List_IFCMAPPEDITEM);
+                // Nested items are placed with their own operator inside this item's frame, its
+                // point and axes.
+                t.Origin = point_IFCCARTESIANPOINT;
+                CreateGeometryAndTransform(mappedItem, VolumeList, docFam, eid, List_KONEKTOR, List_IFCPOLYLINE, List_IFCCIRCLE, List_IFCMAPPEDITEM, t);
             }//mapped item
 
         }

@@ -114,7 +114,7 @@ namespace SydeNia
                                                      select b as FamilyInstance).ToList();
                 if (selectedArma.Count == 0)
                 {
-                    p.StartInfo.Arguments = "\"-revit:new\" \"-outputpath:" + (Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit")) + "\\\"";
+                    p.StartInfo.Arguments = "\"-revit:new\" \"-outputpath:" + (Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit")) + "\\\\\"";
                 }
                 else
                 {
@@ -125,7 +125,7 @@ namespace SydeNia
 
                     if (parMtype != null && parMcode != null)
                     {
-                        p.StartInfo.Arguments = "\"-revit:edit\" \"-outputpath:" + (Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit")) + "\\\" \"" + EscapeArgument(parMcode.AsString()) + "\" \"" + EscapeArgument(parMtype.AsString()) + "\"";
+                        p.StartInfo.Arguments = "\"-revit:edit\" \"-outputpath:" + (Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit")) + "\\\\\" \"" + EscapeArgument(parMcode.AsString()) + "\" \"" + EscapeArgument(parMtype.AsString()) + "\"";
                     }
                     else
                     {
@@ -146,6 +146,8 @@ namespace SydeNia
             }
             catch (Exception ex1)
             {
+                message = ex1.Message;
+                return Result.Failed;
             }
 
             return Result.Succeeded;

@@ -105,7 +105,7 @@ namespace SydeNia
         }
         public static void NastavText(string text)
         {
-            labProgressBar.Dispatcher.Invoke(delegate () { labProgressBar.Content = text; }, System.Windows.Threading.DispatcherPriority.Background);
+            labProgressBarText.Dispatcher.Invoke(delegate () { labProgressBarText.Content = text; }, System.Windows.Threading.DispatcherPriority.Background);
             AktualizujPrBarPrazdna();
         }
         public static void NastavRozsah(int rozsah)

@@ -62,8 +62,11 @@ namespace SydeNia
                 Helper.CreateFamily(openFileDialog.FileName, uIApplication, uIDocument, document, application, hasProgress: true);
                 App.A.FailEnable = false;
             }
-            catch
+            catch (System.Exception e)
             {
+                App.A.FailEnable = false;
+                message = e.Message;
+                return Result.Failed;
             }
             return Result.Succeeded;
         }

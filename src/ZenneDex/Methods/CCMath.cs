@@ -150,7 +150,7 @@ namespace ZenneDex.Methods
         {
             if (text == null)
             {
-                return 0;
+                return defaultValue;
             }
 
             // The comma is swapped for a dot so "1,5" reads as 1.5 under the invariant culture. A
@@ -175,12 +175,12 @@ namespace ZenneDex.Methods
         public static XYZ DirectionFromAngles(this List<double> anglesInRadians)
         {
             // The list needs at least two entries, and extra ones are ignored. Index 0 turns
-            // within the XY plane. Index 1 scales the XY part and sets Z. Example: {0, 0} gives
-            // (1, 0, 1).
+            // within the XY plane. Index 1 lifts the direction out of it. The result is a unit
+            // vector. Example: {0, 0} gives (1, 0, 0).
             double _dotAngleFromXAxis = (Math.PI / 2) - anglesInRadians[1];
             double x = Math.Cos(anglesInRadians[0]) * Math.Sin(_dotAngleFromXAxis);
             double y = Math.Sin(anglesInRadians[0]) * Math.Sin(_dotAngleFromXAxis);
-            double z = Math.Cos(anglesInRadians[1]);
+            double z = Math.Cos(_dotAngleFromXAxis);
 
             return new XYZ(x, y, z);
         }

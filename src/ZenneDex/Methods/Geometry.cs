@@ -251,6 +251,7 @@ namespace ZenneDex.Methods {
         public static bool Walls90Direct(this Wall wall, Wall secondWall) {
             var rotatedWall00_0_ = wall.GetWallLocationCurve().Curve as Line;
             var rotatedWall00_0_2_ = secondWall.GetWallLocationCurve().Curve as Line;
+            if (rotatedWall00_0_ == null || rotatedWall00_0_2_ == null) return false;
             var angle = rotatedWall00_0_.Direction.AngleOnPlaneTo(rotatedWall00_0_2_.Direction, XYZ.BasisZ);
             return rotatedWall00_0_ != null && rotatedWall00_0_2_ != null && (Math.Abs(angle - Math.PI / 2) < 0.00001 || Math.Abs(angle - Math.PI * 3 / 2) < 0.00001);
         }
@@ -481,7 +482,7 @@ namespace ZenneDex.Methods {
             }
             if (curve is Arc arc) {
                 if (arc.Normal.IsAlmostEqualTo(XYZ.BasisZ) || arc.Normal.IsAlmostEqualTo(-XYZ.BasisZ)) {
-                    return Arc.Create(arc.Evaluate(0, true).SetZ(z), arc.Evaluate(0.5, true).SetZ(z), arc.Evaluate(1, true).SetZ(z));
+                    return Arc.Create(arc.Evaluate(0, true).SetZ(z), arc.Evaluate(1, true).SetZ(z), arc.Evaluate(0.5, true).SetZ(z));
                 }
             }
             return curve;
@@ -509,9 +510,8 @@ namespace ZenneDex.Methods {
 
         /// <summary>
         /// Equals treats two points as the same when they are within _tolerance of each other, and
-        /// null is never equal to anything, not even to null. The hash divides each coordinate by
-        /// the tolerance and rounds it to an integer cell. Example: tolerance 0.01 and X = 0.123
-        /// give hx = 12.
+        /// null is never equal to anything, not even to null. Two points within the tolerance can
+        /// fall on either side of any grid, so all points share one hash and Equals decides.
         /// </summary>
         public class XYZComparerWithTolerance : IEqualityComparer<XYZ> {
             private readonly double _tolerance;
@@ -526,14 +526,7 @@ namespace ZenneDex.Methods {
             }
 
             public int GetHashCode(XYZ obj) {
-                if (obj == null) return 0;
-
-                // Округление для согласованности с допуском
-                int hx = (int)Math.Round(obj.X / _tolerance);
-                int hy = (int)Math.Round(obj.Y / _tolerance);
-                int hz = (int)Math.Round(obj.Z / _tolerance);
-
-                return ((17 * 23 + hx.GetHashCode()) * 23 + hy.GetHashCode()) * 23 + hz.GetHashCode();
+                return 0;
             }
         }
         /// <summary>
@@ -663,15 +656,7 @@ namespace ZenneDex.Methods {
                 var plane = Plane.CreateByThreePoints(point1, point2, point3);
                 var solid = GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>() { loop }, plane.Normal, 0.0032808398950131233);
                 return solid.Faces[0];
-            } catch (Exception exc) {
-                var line1 = Line.CreateBound(point1, point2);
-                var line2 = Line.CreateBound(point2, point3);
-                var line3 = Line.CreateBound(point3, point1);
-                var loop = new CurveLoop();
-                loop.Append(line1);
-                loop.Append(line2);
-                loop.Append(line3);
-                var plane = Plane.CreateByThreePoints(point1, point2, point3);
+            } catch (Exception) {
                 return null;
             }
         }
