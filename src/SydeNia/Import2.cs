@@ -268,8 +268,8 @@ namespace SydeNia
                 //the file is unavailable because it is:
                 //still being written to
                 //or being processed by another thread
-                //or does not exist (has already been processed)
-                return true;
+                //a file that does not exist (has already been processed) is not locked
+                return File.Exists(file.FullName);
             }
             finally
             {
