@@ -2,10 +2,10 @@
  * Places the geometry of one mapped item in a family document. It reads the item's origin point
  * and any axis directions it gives, then builds solids, model lines and circles for each volume,
  * polyline and circle whose code is listed in the item's representation map, and calls itself for
- * nested mapped items, handing them its own frame. Solids are created first and then moved by the origin point, while lines
- * and circles have the point added to their coordinates directly. Ids of created solids are
- * collected in the shared eid list, and one connector element is passed from each CreateConnector
- * call to the next.
+ * nested mapped items, handing them its own frame. Solids are created first and then moved by the
+ * origin point, while lines and circles have the point added to their coordinates directly. Ids of
+ * created solids are collected in the shared eid list, and one connector element is passed from
+ * each CreateConnector call to the next.
  */
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;

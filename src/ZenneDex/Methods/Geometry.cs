@@ -253,7 +253,7 @@ namespace ZenneDex.Methods {
             var rotatedWall00_0_2_ = secondWall.GetWallLocationCurve().Curve as Line;
             if (rotatedWall00_0_ == null || rotatedWall00_0_2_ == null) return false;
             var angle = rotatedWall00_0_.Direction.AngleOnPlaneTo(rotatedWall00_0_2_.Direction, XYZ.BasisZ);
-            return rotatedWall00_0_ != null && rotatedWall00_0_2_ != null && (Math.Abs(angle - Math.PI / 2) < 0.00001 || Math.Abs(angle - Math.PI * 3 / 2) < 0.00001);
+            return Math.Abs(angle - Math.PI / 2) < 0.00001 || Math.Abs(angle - Math.PI * 3 / 2) < 0.00001;
         }
 
         /// <summary>
