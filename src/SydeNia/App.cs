@@ -4,8 +4,8 @@
  * the dialog title and the final flag. Import2 launches an external design tool found through the
  * registry and watches its temp output folder on a background thread. Each IFC file that appears
  * is queued, and queued files become families one per Revit Idling call. Around every CreateFamily
- * call the shared App.A.FailEnable flag is raised, so the FailuresProcessing handler registered at
- * startup deletes failure messages.
+ * call the shared App.FailureHandling.FailEnable flag is raised, so the FailuresProcessing handler
+ * registered at startup deletes failure messages.
  */
 using System;
 using System.Collections.Concurrent;
@@ -151,8 +151,9 @@ internal class App : IExternalApplication
 
         try
         {
-            // A single handler serves the whole session. It acts only while App.A.FailEnable is
-            // true, so only failures raised during this add-in's family creation are affected.
+            // A single handler serves the whole session. It acts only while
+            // App.FailureHandling.FailEnable is true, so only failures raised during this add-in's
+            // family creation are affected.
             a.ControlledApplication.FailuresProcessing += Dialog_event;
         }
         catch
@@ -204,7 +205,7 @@ internal class App : IExternalApplication
     /// </summary>
     private void Dialog_event(object sender, FailuresProcessingEventArgs e)
     {
-        if (A.FailEnable)
+        if (FailureHandling.FailEnable)
         {
             FailuresAccessor failAccessor = e.GetFailuresAccessor();
             var failList = failAccessor.GetFailureMessages().ToList();
@@ -218,7 +219,7 @@ internal class App : IExternalApplication
     /// Static holder for the flag shared by the commands and Dialog_event. Commands set it to true
     /// just before Helper.CreateFamily and back to false after.
     /// </summary>
-    public static class A
+    public static class FailureHandling
     {
         #region Public properties
 
@@ -296,14 +297,14 @@ public class Import : IExternalCommand
             {
                 // Raising the flag makes Dialog_event delete failure messages while the family is
                 // created; the flag is lowered right after.
-                App.A.FailEnable = true;
+                App.FailureHandling.FailEnable = true;
                 Helper.CreateFamily(openFileDialog.FileName, uiapp, uidoc, doc, app,false);
-                App.A.FailEnable = false;
+                App.FailureHandling.FailEnable = false;
             }
         }
         catch (Exception e)
         {
-            App.A.FailEnable = false;
+            App.FailureHandling.FailEnable = false;
             message = e.Message;
             return Result.Failed;
         }
@@ -330,17 +331,17 @@ public class Import2 : IExternalCommand
     /// </summary>
     private static Autodesk.Revit.ApplicationServices.Application app;
     /// <summary>
-    /// Guards queueA between the watcher thread (Fw_Created) and Revit's main thread
+    /// Guards queue between the watcher thread (Fw_Created) and Revit's main thread
     /// (Uiapp_Idling), keeping the duplicate check and the enqueue together.
     /// </summary>
     private readonly object balanceLock = new object();
     private static UIDocument uidoc;
     private static Autodesk.Revit.DB.Document doc;
-    private Process p;
+    private Process process;
     /// <summary>
     /// IFC files reported by the watcher and waiting to be imported.
     /// </summary>
-    private ConcurrentQueue<FileInfo> queueA = new ConcurrentQueue<FileInfo>();
+    private ConcurrentQueue<FileInfo> queue = new ConcurrentQueue<FileInfo>();
     private UIApplication uiapp;
     private static String LorberiaImport = "LorberiaImport";
     /// <summary>
@@ -384,7 +385,7 @@ public class Import2 : IExternalCommand
             // The output folder must exist before the watcher is created on it and before the tool
             // is pointed at it.
             Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit"));
-            p = new Process();
+            process = new Process();
 
             try
             {
@@ -395,16 +396,16 @@ public class Import2 : IExternalCommand
                 {
                     if (key != null)
                     {
-                        Object o = key.GetValue("");
-                        if (o != null)
+                        Object value = key.GetValue("");
+                        if (value != null)
                         {
-                            var n = o as String;
+                            var command = value as String;
                             // The command is expected to start with a quoted path. For example,
                             // "C:\Tools\app.exe" "%1" splits on quotes into "", C:\Tools\app.exe,
                             // " ", %1, "", so index 1 is the path. An unquoted value makes g[1]
                             // throw, and the catch leaves the file name empty.
-                            string[] g = n.Split('\"');
-                            p.StartInfo.FileName = g[1];
+                            string[] parts = command.Split('\"');
+                            process.StartInfo.FileName = parts[1];
                         }
                     }
                 }
@@ -415,39 +416,39 @@ public class Import2 : IExternalCommand
 
             // Without a usable executable, the user is offered the download page. Yes opens it in
             // the default browser, and the command ends with Failed either way.
-            if (string.IsNullOrEmpty(p.StartInfo.FileName) || !File.Exists(p.StartInfo.FileName))
+            if (string.IsNullOrEmpty(process.StartInfo.FileName) || !File.Exists(process.StartInfo.FileName))
             {
                 var URL = "";
-                var logo = "";
-                var titleT = "";
+                var downloadQuestion = "";
+                var title = "";
                 if (App.Lang == LanguageType.Czech)
                 {
                     URL = "https://www.lorberia.example/ke-stazeni/programy-cs";
-                    logo = Language.LangCZ[11];
-                    titleT = Language.LangCZ[13];
+                    downloadQuestion = Language.LangCZ[11];
+                    title = Language.LangCZ[13];
                 }
                 else if (App.Lang == LanguageType.Russian)
                 {
                     URL = "https://www.lorberia.example/%D1%81%D0%BA%D0%B0%D1%87%D0%B0%D1%82%D1%8C/%D0%BF%D1%80%D0%BE%D0%B3%D1%80%D0%B0%D0%BC%D0%BC%D0%B0-1";
-                    logo = Language.LangRU[11];
-                    titleT = Language.LangRU[13];
+                    downloadQuestion = Language.LangRU[11];
+                    title = Language.LangRU[13];
                 }
                 else if (App.Lang == LanguageType.German)
                 {
                     URL = "https://www.lorberia.example/download/programme-2";
-                    logo = Language.LangDE[11];
-                    titleT = Language.LangDE[13];
+                    downloadQuestion = Language.LangDE[11];
+                    title = Language.LangDE[13];
                 }
                 else
                 {
                     URL = "https://www.lorberia.example/en/download/programs-1";
-                    logo = Language.LangEN[11];
-                    titleT = Language.LangEN[13];
+                    downloadQuestion = Language.LangEN[11];
+                    title = Language.LangEN[13];
                 }
 
                 // The URL is inserted into the localized format string; DefaultDesktopOnly shows
                 // the box on the default desktop.
-                if (AskDownload(String.Format(logo, URL), titleT))
+                if (AskDownload(String.Format(downloadQuestion, URL), title))
                 {
                     Process.Start(new ProcessStartInfo(URL) {UseShellExecute = true});
                     return Result.Failed;
@@ -457,24 +458,24 @@ public class Import2 : IExternalCommand
             }
 
             // The tool runs inside the same folder the watcher observes.
-            p.StartInfo.WorkingDirectory = Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit");
+            process.StartInfo.WorkingDirectory = Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit");
 
 
             // Only family instances count; other selected elements are ignored. With several
             // instances, only the first one's type is used.
-            List<FamilyInstance> x = uidoc.Selection.GetElementIds().Select(a => doc.GetElement(a))
+            List<FamilyInstance> selected = uidoc.Selection.GetElementIds().Select(a => doc.GetElement(a))
                 .OfType<FamilyInstance>().ToList();
-            if (x.Count == 0)
+            if (selected.Count == 0)
             {
                 // With nothing selected, the tool is asked for a new unit, e.g. "-revit:new"
                 // "-outputpath:<temp>\LorberiaImport\Revit\\" with the directory separator before
                 // the closing quote, doubled where it is a backslash (EndQuote).
-                p.StartInfo.Arguments = "\"-revit:new\" \"-outputpath:" +
+                process.StartInfo.Arguments = "\"-revit:new\" \"-outputpath:" +
                                         Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit") + Path.DirectorySeparatorChar + EndQuote;
             }
             else
             {
-                FamilySymbol symbol = x.FirstOrDefault().Symbol;
+                FamilySymbol symbol = selected.FirstOrDefault().Symbol;
                 Parameter fileName = symbol.LookupParameter(LorberiaFileName) ?? symbol.LookupParameter(LorberiaFileNameLegacy);
                 Parameter code = symbol.LookupParameter(LorberiaCode) ?? symbol.LookupParameter(LorberiaCodeLegacy);
 
@@ -484,7 +485,7 @@ public class Import2 : IExternalCommand
                 // null value becomes an empty quoted argument.
                 if (fileName != null && code != null)
                 {
-                    p.StartInfo.Arguments = "\"-revit:edit\" \"-outputpath:" +
+                    process.StartInfo.Arguments = "\"-revit:edit\" \"-outputpath:" +
                                             Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit") + Path.DirectorySeparatorChar + EndQuote + " " +
                                             $"\"{code.AsString()?.Replace("\"", "")}\" \"{fileName.AsString()?.Replace("\"", "")}\"";
                 }
@@ -496,15 +497,15 @@ public class Import2 : IExternalCommand
 
 
 
-            p.EnableRaisingEvents = true;
+            process.EnableRaisingEvents = true;
 
             // Imports run in the Idling handler because Revit API calls belong on Revit's main
             // thread, not on the watcher thread.
             uiapp.Idling += Uiapp_Idling;
 
-            // Runs the tool and the watcher off the UI thread, because OnUpdateUI blocks until the
-            // tool exits.
-            Thread thread = new Thread(OnUpdateUI);
+            // Runs the tool and the watcher off the UI thread, because WatchToolOutput blocks until
+            // the tool exits.
+            Thread thread = new Thread(WatchToolOutput);
             thread.Start();
         }
         catch (Exception e)
@@ -539,13 +540,13 @@ public class Import2 : IExternalCommand
             lock (balanceLock)
             {
                 FileInfo result = null;
-                if (queueA.Count > 0)
+                if (queue.Count > 0)
                 {
-                    if (queueA.TryDequeue(out result))
+                    if (queue.TryDequeue(out result))
                     {
                         if (!IsFileLocked(result))
                         {
-                            App.A.FailEnable = true;
+                            App.FailureHandling.FailEnable = true;
 
                             try
                             {
@@ -568,11 +569,11 @@ public class Import2 : IExternalCommand
                             {
                             }
 
-                            App.A.FailEnable = false;
+                            App.FailureHandling.FailEnable = false;
                         }
                         else
                         {
-                            queueA.Enqueue(result);
+                            queue.Enqueue(result);
                         }
                     }
                 }
@@ -593,16 +594,15 @@ public class Import2 : IExternalCommand
         try
         {
             string fullPath = e.FullPath;
-            var dt = File.GetCreationTime(fullPath);
             var fi = new FileInfo(fullPath);
 
             lock (balanceLock)
             {
-                FileInfo blog = queueA.FirstOrDefault(a => a.Name == fi.Name && a.CreationTime == fi.CreationTime);
+                FileInfo queued = queue.FirstOrDefault(a => a.Name == fi.Name && a.CreationTime == fi.CreationTime);
 
-                if (blog == null)
+                if (queued == null)
                 {
-                    queueA.Enqueue(fi);
+                    queue.Enqueue(fi);
                 }
             }
         }
@@ -644,28 +644,28 @@ public class Import2 : IExternalCommand
     /// and blocks until it exits, then stops watching. Files already queued are still imported by
     /// the Idling handler afterwards.
     /// </summary>
-    private void OnUpdateUI()
+    private void WatchToolOutput()
     {
         try
         {
             // LastWrite is in the filter, so Changed also fires while the tool writes a file, not
             // only when the file is created.
-            var d = new FileSystemWatcher
+            var watcher = new FileSystemWatcher
             {
                 Path = Path.Combine(Path.GetTempPath(), LorberiaImport, "Revit"),
                 Filter = "*.ifc",
                 IncludeSubdirectories = false,
                 NotifyFilter = NotifyFilters.FileName | NotifyFilters.LastWrite | NotifyFilters.CreationTime
             };
-            d.Created += Fw_Created;
-            d.Changed += Fw_Created;
+            watcher.Created += Fw_Created;
+            watcher.Changed += Fw_Created;
 
             // Watching begins before the tool starts, so no early output file is missed.
-            d.EnableRaisingEvents = true;
+            watcher.EnableRaisingEvents = true;
 
-            p.Start();
-            p.WaitForExit();
-            d.EnableRaisingEvents = false;
+            process.Start();
+            process.WaitForExit();
+            watcher.EnableRaisingEvents = false;
         }
         catch (Exception)
         {
@@ -739,14 +739,14 @@ public class SaveFamily : IExternalCommand
             {
                 // The flag lets Dialog_event delete failure messages only for the duration of this
                 // call.
-                App.A.FailEnable = true;
+                App.FailureHandling.FailEnable = true;
                 Helper.CreateFamily(openFileDialog.FileName, uiapp, uidoc, doc, app, true);
-                App.A.FailEnable = false;
+                App.FailureHandling.FailEnable = false;
             }
         }
         catch (Exception e)
         {
-            App.A.FailEnable = false;
+            App.FailureHandling.FailEnable = false;
             message = e.Message;
             return Result.Failed;
         }

@@ -37,7 +37,7 @@ namespace SydeNia
                 // The call does nothing if the folder is already there.
                 Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit"));
 
-                p = new Process();
+                process = new Process();
 
                 try
                 {
@@ -55,7 +55,7 @@ namespace SydeNia
                                 // index 1. An unquoted value throws here, and the empty catch then
                                 // leaves FileName empty, which leads to the download prompt.
                                 String lorberiaIfcPath = s.Split('\"')[1];
-                                p.StartInfo.FileName = lorberiaIfcPath;
+                                process.StartInfo.FileName = lorberiaIfcPath;
                             }
                         }
                     }
@@ -67,7 +67,7 @@ namespace SydeNia
 
                 // When the program is missing, the command returns Failed whether or not the user
                 // opens the download page.
-                if (String.IsNullOrEmpty(p.StartInfo.FileName) || !File.Exists(p.StartInfo.FileName))
+                if (String.IsNullOrEmpty(process.StartInfo.FileName) || !File.Exists(process.StartInfo.FileName))
                 {
                     string url = "";
                     string message1 = "";
@@ -106,7 +106,7 @@ namespace SydeNia
                     return Result.Failed;
                 }
 
-                p.StartInfo.WorkingDirectory = Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit");
+                process.StartInfo.WorkingDirectory = Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit");
 
                 List<FamilyInstance> selectedArma = (from a in uidoc.Selection.GetElementIds()
                                                      select doc.GetElement(a) into b
@@ -114,7 +114,7 @@ namespace SydeNia
                                                      select b as FamilyInstance).ToList();
                 if (selectedArma.Count == 0)
                 {
-                    p.StartInfo.Arguments = "\"-revit:new\" \"-outputpath:" + (Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit")) + "\\\\\"";
+                    process.StartInfo.Arguments = "\"-revit:new\" \"-outputpath:" + (Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit")) + "\\\\\"";
                 }
                 else
                 {
@@ -125,7 +125,7 @@ namespace SydeNia
 
                     if (parMtype != null && parMcode != null)
                     {
-                        p.StartInfo.Arguments = "\"-revit:edit\" \"-outputpath:" + (Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit")) + "\\\\\" \"" + EscapeArgument(parMcode.AsString()) + "\" \"" + EscapeArgument(parMtype.AsString()) + "\"";
+                        process.StartInfo.Arguments = "\"-revit:edit\" \"-outputpath:" + (Path.Combine(Path.GetTempPath(), "LorberiaImport", "Revit")) + "\\\\\" \"" + EscapeArgument(parMcode.AsString()) + "\" \"" + EscapeArgument(parMtype.AsString()) + "\"";
                     }
                     else
                     {
@@ -133,7 +133,7 @@ namespace SydeNia
                     }
                 }
 
-                p.EnableRaisingEvents = true;
+                process.EnableRaisingEvents = true;
 
                 // The Revit API is used from the Idling handler. The watcher thread only queues
                 // files.
@@ -141,7 +141,7 @@ namespace SydeNia
 
                 // The watcher thread blocks on the configurator, so Execute returns without
                 // waiting for it.
-                Thread t = new Thread(OnUpdateUI);
+                Thread t = new Thread(WatchToolOutput);
                 t.Start();
             }
             catch (Exception ex1)
@@ -154,7 +154,7 @@ namespace SydeNia
         }
 
         readonly object balanceLock = new object();
-        ConcurrentQueue<FileInfo> queueA = new ConcurrentQueue<FileInfo>();
+        ConcurrentQueue<FileInfo> queue = new ConcurrentQueue<FileInfo>();
         private static Autodesk.Revit.ApplicationServices.Application app;
         private static UIDocument uidoc;
         private static Autodesk.Revit.DB.Document doc;
@@ -180,12 +180,12 @@ namespace SydeNia
                 {
                     FileInfo fileA;
                     // Each Idling event imports at most one file.
-                    if (queueA.Count > 0 && queueA.TryDequeue(out fileA))
+                    if (queue.Count > 0 && queue.TryDequeue(out fileA))
                     {
                         if (!IsFileLocked(fileA))
                         {
                             // FailEnable is true only while a single file is being imported.
-                            App.A.FailEnable = true;
+                            App.FailureHandling.FailEnable = true;
                             try
                             {
                                 Helper.CreateFamily(fileA.FullName, uiapp, uidoc, doc, app, false);
@@ -208,13 +208,13 @@ namespace SydeNia
 
                             }
 
-                            App.A.FailEnable = false;
+                            App.FailureHandling.FailEnable = false;
                         }
                         else
                         {
                             // A file that cannot be opened for reading is put back to be retried
                             // on a later Idling event.
-                            queueA.Enqueue(fileA);
+                            queue.Enqueue(fileA);
                         }
                     }
                 }
@@ -226,7 +226,7 @@ namespace SydeNia
             }
         }
 
-        Process p;
+        Process process;
         Autodesk.Revit.UI.UIApplication uiapp;
 
         private void Fw_Created(object sender, FileSystemEventArgs e)
@@ -234,7 +234,6 @@ namespace SydeNia
             try
             {
                 String fileA = e.FullPath;
-                DateTime date = File.GetCreationTime(fileA);
                 FileInfo fi = new FileInfo(fileA);
 
                 // This lock is shared with the Idling handler, which dequeues on the Revit thread
@@ -243,9 +242,9 @@ namespace SydeNia
                 {
                     // Created and Changed both arrive for one export. A file already queued with
                     // the same name and creation time is skipped.
-                    if (queueA.FirstOrDefault(a => a.Name == fi.Name && a.CreationTime == fi.CreationTime) == null)
+                    if (queue.FirstOrDefault(a => a.Name == fi.Name && a.CreationTime == fi.CreationTime) == null)
                     {
-                        queueA.Enqueue(fi);
+                        queue.Enqueue(fi);
                     }
                 }
             }
@@ -281,7 +280,7 @@ namespace SydeNia
             return false;
         }
 
-        private void OnUpdateUI()
+        private void WatchToolOutput()
         {
             try
             {
@@ -300,8 +299,8 @@ namespace SydeNia
                 fw.Changed += Fw_Created;
 
                 fw.EnableRaisingEvents = true;
-                p.Start();
-                p.WaitForExit();
+                process.Start();
+                process.WaitForExit();
                 // Watching stops when the configurator exits. Files already queued are still
                 // imported by Idling.
                 fw.EnableRaisingEvents = false;

@@ -58,13 +58,13 @@ namespace SydeNia
                 }
                 // FailEnable is raised only for the duration of the CreateFamily call and lowered
                 // once that call returns.
-                App.A.FailEnable = true;
+                App.FailureHandling.FailEnable = true;
                 Helper.CreateFamily(openFileDialog.FileName, uIApplication, uIDocument, document, application, hasProgress: true);
-                App.A.FailEnable = false;
+                App.FailureHandling.FailEnable = false;
             }
             catch (System.Exception e)
             {
-                App.A.FailEnable = false;
+                App.FailureHandling.FailEnable = false;
                 message = e.Message;
                 return Result.Failed;
             }

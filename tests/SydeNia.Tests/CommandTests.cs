@@ -68,9 +68,9 @@ namespace SydeNia.Tests
             var family = new Document(app, "Family1", true);
             var accessor = new FailuresAccessor(family);
             accessor.Messages.Add(new FailureMessageAccessor("Form has no volume."));
-            App.A.FailEnable = raised;
+            App.FailureHandling.FailEnable = raised;
             app.RaiseFailuresProcessing(family, accessor);
-            App.A.FailEnable = false;
+            App.FailureHandling.FailEnable = false;
             Assert.Equal(left, accessor.GetFailureMessages().Count);
         }
 
@@ -157,7 +157,7 @@ namespace SydeNia.Tests
             uiapp.ActiveUIDocument.Selection.SetElementIds(project.Elements.OfType<FamilyInstance>().Select(i => i.Id).ToList());
             var command = new Import2();
             Assert.Equal(Result.Succeeded, Run(command, uiapp));
-            var started = (System.Diagnostics.Process)typeof(Import2).GetField("p", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(command);
+            var started = (System.Diagnostics.Process)typeof(Import2).GetField("process", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(command);
             Assert.Equal($"\"-revit:edit\" \"-outputpath:{Output}{Path.DirectorySeparatorChar}\" \"AHU-0042\" \"C:\\Projects\\unit.ahu\"", started.StartInfo.Arguments);
             // The tool writes its file and exits before the next test begins.
             for (var end = DateTime.Now.AddSeconds(20); DateTime.Now < end && !File.Exists(Path.Combine(Output, "unit.ifc")); Thread.Sleep(200)) { }
@@ -174,7 +174,7 @@ namespace SydeNia.Tests
             var args = new FileSystemEventArgs(WatcherChangeTypes.Created, Output, "unit.ifc");
             created.Invoke(command, new object[] { null, args });
             created.Invoke(command, new object[] { null, new FileSystemEventArgs(WatcherChangeTypes.Changed, Output, "unit.ifc") });
-            var queue = (ConcurrentQueue<FileInfo>)typeof(Import2).GetField("queueA", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(command);
+            var queue = (ConcurrentQueue<FileInfo>)typeof(Import2).GetField("queue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(command);
             Assert.Single(queue);
         }
     }
