@@ -249,7 +249,7 @@ namespace SydeNia
 
             // Six entries are read from the result, so it must hold at least six. ids[4] may carry
             // several comma-separated references.
-            string[] ids = helpAA.aa(line);
+            string[] ids = IfcArguments.Split(line);
             IFC_id_1 = ids[0];
             IFCOWNERHISTORY_2ST = ids[1];
             Name_3 = CustomIndex.ConvertText(ids[2]);

@@ -21,9 +21,9 @@ namespace SydeNia
             {
                 if (citem == item1.Objem_1)
                 {
-                    // foo is reset for every matching record. If Konektor_2ST matches none of the
-                    // prefixes below, nothing is created for that record.
-                    ConnectorElement foo = null;
+                    // connector is reset for every matching record. If Konektor_2ST matches none of
+                    // the prefixes below, nothing is created for that record.
+                    ConnectorElement connector = null;
                     // ComputeReferences must be on, or the faces come back without References and
                     // there is nothing to host a connector on.
                     Options opt = new Options()
@@ -59,21 +59,21 @@ namespace SydeNia
                         // of these tests irrelevant.
                         if (item1.Konektor_2ST.StartsWith("e1"))
                         {
-                            foo = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.SupplyAir,
+                            connector = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.SupplyAir,
                                 ConnectorProfileType.Rectangular, re);
                             // Sizes come in millimetres and Revit stores lengths in feet, hence
                             // the division by 304.8. For example, a 500 mm width becomes 500 /
                             // 304.8 ≈ 1.640 ft.
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_WIDTH_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_HEIGHT_PARAM).Set(item1.Height_numb_5 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_WIDTH_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_HEIGHT_PARAM).Set(item1.Height_numb_5 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
                             // Ties the connector's domain parameter to the family parameter named
                             // after the prefix. Here "E1" pairs with the e1 records, and the other
                             // branches follow the same pattern.
                             docFam.FamilyManager.AssociateElementParameterToFamilyParameter(
-                                foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
+                                connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
                                 List_FamilyParameters.FirstOrDefault(a => (a.Definition.Name == "E1")));
                         }
                         else if (item1.Konektor_2ST.StartsWith("e2"))
@@ -81,58 +81,58 @@ namespace SydeNia
                             // Each branch differs only in system type and in the integer codes
                             // written to direction, connector type, shape and flow direction.
                             // These codes are passed to Revit unchanged.
-                            foo = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.SupplyAir,
+                            connector = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.SupplyAir,
                                 ConnectorProfileType.Rectangular, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_WIDTH_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_HEIGHT_PARAM).Set(item1.Height_numb_5 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(2);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(2);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_WIDTH_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_HEIGHT_PARAM).Set(item1.Height_numb_5 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
                             docFam.FamilyManager.AssociateElementParameterToFamilyParameter(
-                                foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
+                                connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
                                 List_FamilyParameters.FirstOrDefault(a => (a.Definition.Name == "E2")));
                         }
                         else if (item1.Konektor_2ST.StartsWith("i1"))
                         {
-                            foo = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
+                            connector = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
                                 ConnectorProfileType.Rectangular, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_WIDTH_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_HEIGHT_PARAM).Set(item1.Height_numb_5 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(3);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(2);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_WIDTH_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_HEIGHT_PARAM).Set(item1.Height_numb_5 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(3);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
                             docFam.FamilyManager.AssociateElementParameterToFamilyParameter(
-                                foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
+                                connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
                                 List_FamilyParameters.FirstOrDefault(a => (a.Definition.Name == "I1")));
                         }
                         else if (item1.Konektor_2ST.StartsWith("i2"))
                         {
-                            foo = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
+                            connector = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
                                 ConnectorProfileType.Rectangular, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_WIDTH_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_HEIGHT_PARAM).Set(item1.Height_numb_5 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(3);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_WIDTH_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_HEIGHT_PARAM).Set(item1.Height_numb_5 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(3);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(2);
                             docFam.FamilyManager.AssociateElementParameterToFamilyParameter(
-                                foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
+                                connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
                                 List_FamilyParameters.FirstOrDefault(a => (a.Definition.Name == "I2")));
                         }
                         else if (item1.Konektor_2ST.StartsWith("m1"))
                         {
-                            foo = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
+                            connector = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
                                 ConnectorProfileType.Rectangular, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_WIDTH_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_HEIGHT_PARAM).Set(item1.Height_numb_5 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(3);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(2);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_WIDTH_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_HEIGHT_PARAM).Set(item1.Height_numb_5 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(3);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
                             docFam.FamilyManager.AssociateElementParameterToFamilyParameter(
-                                foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
+                                connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
                                 List_FamilyParameters.FirstOrDefault(a => (a.Definition.Name == "M1")));
                         }
                     }
@@ -145,14 +145,14 @@ namespace SydeNia
                         {
                             // Round ducts get one diameter and no height, since Height_numb_5 is
                             // not positive in this branch.
-                            foo = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.SupplyAir,
+                            connector = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.SupplyAir,
                                 ConnectorProfileType.Round, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
                             docFam.FamilyManager.AssociateElementParameterToFamilyParameter(
-                                foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
+                                connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
                                 List_FamilyParameters.FirstOrDefault(a => (a.Definition.Name == "E1")));
 
                         }
@@ -160,65 +160,65 @@ namespace SydeNia
                         {
                             // Unlike e1, this round e2 branch does not write
                             // RBS_CONNECTOR_DIRECTION_PARAM.
-                            foo = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.SupplyAir,
+                            connector = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.SupplyAir,
                                 ConnectorProfileType.Round, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(2);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(2);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
                             docFam.FamilyManager.AssociateElementParameterToFamilyParameter(
-                                foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
+                                connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
                                 List_FamilyParameters.FirstOrDefault(a => (a.Definition.Name == "E2")));
                         }
                         else if (item1.Konektor_2ST.StartsWith("i1"))
                         {
-                            foo = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
+                            connector = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
                                 ConnectorProfileType.Round, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(3);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(3);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
                             docFam.FamilyManager.AssociateElementParameterToFamilyParameter(
-                                foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
+                                connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
                                 List_FamilyParameters.FirstOrDefault(a => (a.Definition.Name == "I1")));
                         }
                         else if (item1.Konektor_2ST.StartsWith("i2"))
                         {
-                            foo = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
+                            connector = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
                                 ConnectorProfileType.Round, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(3);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(2);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(3);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(2);
                             docFam.FamilyManager.AssociateElementParameterToFamilyParameter(
-                                foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
+                                connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
                                 List_FamilyParameters.FirstOrDefault(a => (a.Definition.Name == "I2")));
                         }
                         else if (item1.Konektor_2ST.StartsWith("m1"))
                         {
-                            foo = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
+                            connector = ConnectorElement.CreateDuctConnector(docFam, DuctSystemType.ReturnAir,
                                 ConnectorProfileType.Round, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(3);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_CONNECTOR_TYPE).Set(3);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_SHAPE).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_FLOW_DIRECTION_PARAM).Set(2);
                             docFam.FamilyManager.AssociateElementParameterToFamilyParameter(
-                                foo.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
+                                connector.get_Parameter(BuiltInParameter.RBS_DUCT_CONNECTOR_DOMAIN_PARAM),
                                 List_FamilyParameters.FirstOrDefault(a => (a.Definition.Name == "M1")));
                         }
                         else if (item1.Konektor_2ST.StartsWith("h1"))
                         {
                             // Pipe connectors take no profile argument. Their diameter, flow
                             // direction and profile code are set afterwards as parameters.
-                            foo = ConnectorElement.CreatePipeConnector(docFam, PipeSystemType.SupplyHydronic, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_PROFILE_PARAM).Set(1);
+                            connector = ConnectorElement.CreatePipeConnector(docFam, PipeSystemType.SupplyHydronic, re);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_PROFILE_PARAM).Set(1);
                             // double.MinValue marks a flow that was not supplied, and it is
                             // written as 0. Any other value is read as cubic metres per hour and
                             // converted to Revit's internal flow unit. For example, 3.6 m³/h
                             // equals 0.001 m³/s, which is about 0.0353 ft³/s.
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_FLOW_PARAM).Set(item1.flow_9
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_FLOW_PARAM).Set(item1.flow_9
                                     == double.MinValue ? 0
                                     : UnitUtils.ConvertToInternalUnits(item1.flow_9,
                                         UnitTypeId.CubicMetersPerHour));
@@ -229,8 +229,8 @@ namespace SydeNia
                             // from kilopascals.
                             if (item1.pressure_10 != double.MinValue)
                             {
-                                foo.get_Parameter(BuiltInParameter.RBS_PRESSURE_DROP_OPTION_PARAMETER).Set(4);
-                                foo.get_Parameter(BuiltInParameter.RBS_PIPE_PRESSURE_DROP_PARAM).Set(
+                                connector.get_Parameter(BuiltInParameter.RBS_PRESSURE_DROP_OPTION_PARAMETER).Set(4);
+                                connector.get_Parameter(BuiltInParameter.RBS_PIPE_PRESSURE_DROP_PARAM).Set(
                                     UnitUtils.ConvertToInternalUnits(item1.pressure_10,
                                         UnitTypeId.Kilopascals));
                             }
@@ -240,18 +240,18 @@ namespace SydeNia
                         {
                             // Return hydronic differs from h1 only in system type and profile
                             // code.
-                            foo = ConnectorElement.CreatePipeConnector(docFam, PipeSystemType.ReturnHydronic, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_PROFILE_PARAM).Set(2);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_FLOW_PARAM).Set(item1.flow_9
+                            connector = ConnectorElement.CreatePipeConnector(docFam, PipeSystemType.ReturnHydronic, re);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_PROFILE_PARAM).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_FLOW_PARAM).Set(item1.flow_9
                                     == double.MinValue ? 0
                                     : UnitUtils.ConvertToInternalUnits(item1.flow_9,
                                         UnitTypeId.CubicMetersPerHour));
                             if (item1.pressure_10 != double.MinValue)
                             {
-                                foo.get_Parameter(BuiltInParameter.RBS_PRESSURE_DROP_OPTION_PARAMETER).Set(4);
-                                foo.get_Parameter(BuiltInParameter.RBS_PIPE_PRESSURE_DROP_PARAM).Set(
+                                connector.get_Parameter(BuiltInParameter.RBS_PRESSURE_DROP_OPTION_PARAMETER).Set(4);
+                                connector.get_Parameter(BuiltInParameter.RBS_PIPE_PRESSURE_DROP_PARAM).Set(
                                     UnitUtils.ConvertToInternalUnits(item1.pressure_10,
                                         UnitTypeId.Kilopascals));
                             }
@@ -260,37 +260,37 @@ namespace SydeNia
                         {
                             // c1 and c2 build the same connectors as h1 and h2, with the same
                             // system types. Only the prefix that selects them differs.
-                            foo = ConnectorElement.CreatePipeConnector(docFam, PipeSystemType.SupplyHydronic, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_PROFILE_PARAM).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_FLOW_PARAM).Set(item1.flow_9
+                            connector = ConnectorElement.CreatePipeConnector(docFam, PipeSystemType.SupplyHydronic, re);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_PROFILE_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_FLOW_PARAM).Set(item1.flow_9
                                         == double.MinValue ? 0
                                         : UnitUtils.ConvertToInternalUnits(item1.flow_9,
                                             UnitTypeId.CubicMetersPerHour));
 
                             if (item1.pressure_10 != double.MinValue)
                             {
-                                foo.get_Parameter(BuiltInParameter.RBS_PRESSURE_DROP_OPTION_PARAMETER).Set(4);
-                                foo.get_Parameter(BuiltInParameter.RBS_PIPE_PRESSURE_DROP_PARAM).Set(
+                                connector.get_Parameter(BuiltInParameter.RBS_PRESSURE_DROP_OPTION_PARAMETER).Set(4);
+                                connector.get_Parameter(BuiltInParameter.RBS_PIPE_PRESSURE_DROP_PARAM).Set(
                                     UnitUtils.ConvertToInternalUnits(item1.pressure_10,
                                         UnitTypeId.Kilopascals));
                             }
                         }
                         else if (item1.Konektor_2ST.StartsWith("c2"))
                         {
-                            foo = ConnectorElement.CreatePipeConnector(docFam, PipeSystemType.ReturnHydronic, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_PROFILE_PARAM).Set(2);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_FLOW_PARAM).Set(item1.flow_9
+                            connector = ConnectorElement.CreatePipeConnector(docFam, PipeSystemType.ReturnHydronic, re);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_PROFILE_PARAM).Set(2);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_FLOW_PARAM).Set(item1.flow_9
                                      == double.MinValue ? 0
                                      : UnitUtils.ConvertToInternalUnits(item1.flow_9,
                                          UnitTypeId.CubicMetersPerHour));
                             if (item1.pressure_10 != double.MinValue)
                             {
-                                foo.get_Parameter(BuiltInParameter.RBS_PRESSURE_DROP_OPTION_PARAMETER).Set(4);
-                                foo.get_Parameter(BuiltInParameter.RBS_PIPE_PRESSURE_DROP_PARAM).Set(
+                                connector.get_Parameter(BuiltInParameter.RBS_PRESSURE_DROP_OPTION_PARAMETER).Set(4);
+                                connector.get_Parameter(BuiltInParameter.RBS_PIPE_PRESSURE_DROP_PARAM).Set(
                                     UnitUtils.ConvertToInternalUnits(item1.pressure_10,
                                         UnitTypeId.Kilopascals));
                             }
@@ -300,31 +300,31 @@ namespace SydeNia
                         {
                             // Sanitary connectors get only a diameter, a flow direction and a
                             // profile code. No flow or pressure is written.
-                            foo = ConnectorElement.CreatePipeConnector(docFam, PipeSystemType.Sanitary, re);
-                            foo.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
-                            foo.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_PROFILE_PARAM).Set(2);
+                            connector = ConnectorElement.CreatePipeConnector(docFam, PipeSystemType.Sanitary, re);
+                            connector.get_Parameter(BuiltInParameter.RBS_CONNECTOR_DIAMETER_PARAM).Set(item1.Diameter_Width_numb_4 / 304.8);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_FLOW_DIRECTION_PARAM).Set(1);
+                            connector.get_Parameter(BuiltInParameter.RBS_PIPE_CONNECTOR_PROFILE_PARAM).Set(2);
                         }
                         else if (item1.Konektor_2ST.StartsWith("ep"))
                         {
                             // Electrical connectors take no size. The face reference only fixes
                             // where they sit.
-                            foo = ConnectorElement.CreateElectricalConnector(docFam, ElectricalSystemType.PowerBalanced,
+                            connector = ConnectorElement.CreateElectricalConnector(docFam, ElectricalSystemType.PowerBalanced,
                                 re);
                             // The pole count is the record's phase count, 1 or 3.
-                            foo.get_Parameter(BuiltInParameter.RBS_ELEC_NUMBER_OF_POLES).Set((int)item1.faze_numb_4);
+                            connector.get_Parameter(BuiltInParameter.RBS_ELEC_NUMBER_OF_POLES).Set((int)item1.faze_numb_4);
                             // Sets the "Cable type" family parameter from cable_7.
                             // FamilyManager.Set writes to the current family type, not to the
                             // connector.
                             docFam.FamilyManager.Set(List_FamilyParameters.FirstOrDefault(a => (a.Definition.Name == "Cable type")), item1.cable_7);
                             // Voltage is given in volts and converted to Revit's internal
                             // electrical unit before it is stored.
-                            foo.get_Parameter(BuiltInParameter.RBS_ELEC_VOLTAGE).Set(
+                            connector.get_Parameter(BuiltInParameter.RBS_ELEC_VOLTAGE).Set(
                                 UnitUtils.ConvertToInternalUnits(item1.voltage_numb_5, UnitTypeId.Volts));
 
                             // The phase value is written as it comes from faze_numb_4, with no
                             // conversion.
-                            foo.get_Parameter(BuiltInParameter.RBS_ELEC_PHASE).Set(item1.faze_numb_4);
+                            connector.get_Parameter(BuiltInParameter.RBS_ELEC_PHASE).Set(item1.faze_numb_4);
                         }
                     }
                 }

@@ -1754,9 +1754,9 @@ namespace SydeNia
                                             // with their insertion points. A non-point-based
                                             // instance makes the point lookup throw, and první then
                                             // stays true.
-                                            List<FamilyInstance> ffamilyInstances = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(a => a.Symbol.FamilyName == f.Name).ToList();
-                                            instances.AddRange(ffamilyInstances);
-                                            isInstances.AddRange(ffamilyInstances.Select(a => (a.Location as LocationPoint).Point));
+                                            List<FamilyInstance> familyInstances = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(a => a.Symbol.FamilyName == f.Name).ToList();
+                                            instances.AddRange(familyInstances);
+                                            isInstances.AddRange(familyInstances.Select(a => (a.Location as LocationPoint).Point));
                                             // Setting první to false switches every following
                                             // family to automatic placement at the recorded
                                             // points.

@@ -47,7 +47,7 @@ namespace SydeNia
         /// so callers add the translation themselves. For example, (1,2,0) with dir1 = (0,1,0) and
         /// dir2 = (-1,0,0) gives (0,1,0) + (-2,0,0) = (-2,1,0), a quarter turn about Z.
         /// </summary>
-        private static XYZ TranformPoint(XYZ point, XYZ dir1, XYZ dir2, XYZ dir3)
+        private static XYZ TransformPoint(XYZ point, XYZ dir1, XYZ dir2, XYZ dir3)
         {
             XYZ x = new XYZ(point.X * dir1.X, point.X * dir1.Y, point.X * dir1.Z);
             XYZ y = new XYZ(point.Y * dir2.X, point.Y * dir2.Y, point.Y * dir2.Z);
@@ -136,13 +136,13 @@ namespace SydeNia
                     // creates nothing, and line ids are not added to eid.
                     if (ipol.IFCCARTESIANPOINT_1.Count == 2)
                     {
-                        ElementId id = CreateModelLine(docFam, TranformPoint(ipol.IFCCARTESIANPOINT_1[0].Point, tran.BasisX, tran.BasisY, tran.BasisZ) + bod, TranformPoint(ipol.IFCCARTESIANPOINT_1[1].Point, tran.BasisX, tran.BasisY, tran.BasisZ) + bod).Id;                            
+                        ElementId id = CreateModelLine(docFam, TransformPoint(ipol.IFCCARTESIANPOINT_1[0].Point, tran.BasisX, tran.BasisY, tran.BasisZ) + bod, TransformPoint(ipol.IFCCARTESIANPOINT_1[1].Point, tran.BasisX, tran.BasisY, tran.BasisZ) + bod).Id;                            
                     }
                     else if(ipol.IFCCARTESIANPOINT_1.Count > 1)
                     {
                         for(int i = 0; i < ipol.IFCCARTESIANPOINT_1.Count - 1; i++)
                         {
-                            ElementId id = CreateModelLine(docFam, TranformPoint(ipol.IFCCARTESIANPOINT_1[i].Point, tran.BasisX, tran.BasisY, tran.BasisZ) + bod, TranformPoint(ipol.IFCCARTESIANPOINT_1[i + 1].Point, tran.BasisX, tran.BasisY, tran.BasisZ) + bod).Id;
+                            ElementId id = CreateModelLine(docFam, TransformPoint(ipol.IFCCARTESIANPOINT_1[i].Point, tran.BasisX, tran.BasisY, tran.BasisZ) + bod, TransformPoint(ipol.IFCCARTESIANPOINT_1[i + 1].Point, tran.BasisX, tran.BasisY, tran.BasisZ) + bod).Id;
                         }
                     }
                 }
@@ -163,7 +163,7 @@ namespace SydeNia
                         // placement directions and is only shifted by the origin point.
                         if (rotation)
                         {
-                            ElementId id = CreateModelCircle(docFam, TranformPoint(icir.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, tran.BasisX, tran.BasisY, tran.BasisZ) + bod, tran.BasisZ, tran.BasisY, icir.Radius_2).Id;
+                            ElementId id = CreateModelCircle(docFam, TransformPoint(icir.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, tran.BasisX, tran.BasisY, tran.BasisZ) + bod, tran.BasisZ, tran.BasisY, icir.Radius_2).Id;
                         }
                         else
                         {

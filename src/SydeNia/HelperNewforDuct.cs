@@ -100,16 +100,16 @@ namespace SydeNia
                     if (polyline.IFCCARTESIANPOINT_1.Count == 2)    
                     {
                         // Without operator axes t is the identity, so the points are only shifted.
-                        var line = CreateModelLine(docFam, TranformPoint(polyline.IFCCARTESIANPOINT_1[0].Point, t.BasisX, t.BasisY, t.BasisZ) + point_IFCCARTESIANPOINT,
-                            TranformPoint(polyline.IFCCARTESIANPOINT_1[1].Point, t.BasisX, t.BasisY, t.BasisZ) + point_IFCCARTESIANPOINT);
+                        var line = CreateModelLine(docFam, TransformPoint(polyline.IFCCARTESIANPOINT_1[0].Point, t.BasisX, t.BasisY, t.BasisZ) + point_IFCCARTESIANPOINT,
+                            TransformPoint(polyline.IFCCARTESIANPOINT_1[1].Point, t.BasisX, t.BasisY, t.BasisZ) + point_IFCCARTESIANPOINT);
                         var elementId = line.Id;
                     }                        
                     else if (polyline.IFCCARTESIANPOINT_1.Count > 1)
                     {
                         for (int i = 0; i < polyline.IFCCARTESIANPOINT_1.Count - 1; i++)
                         {
-                            var line = CreateModelLine(docFam, TranformPoint(polyline.IFCCARTESIANPOINT_1[i].Point, t.BasisX, t.BasisY, t.BasisZ) + point_IFCCARTESIANPOINT,
-                                TranformPoint(polyline.IFCCARTESIANPOINT_1[i + 1].Point, t.BasisX, t.BasisY, t.BasisZ) + point_IFCCARTESIANPOINT);
+                            var line = CreateModelLine(docFam, TransformPoint(polyline.IFCCARTESIANPOINT_1[i].Point, t.BasisX, t.BasisY, t.BasisZ) + point_IFCCARTESIANPOINT,
+                                TransformPoint(polyline.IFCCARTESIANPOINT_1[i + 1].Point, t.BasisX, t.BasisY, t.BasisZ) + point_IFCCARTESIANPOINT);
                             var elementId = line.Id;
 
                         }
@@ -132,7 +132,7 @@ namespace SydeNia
                         // reference, ignoring its own placement directions.
                         if (t_exist)
                         {
-                            var circle = CreateModelCircle(docFam, TranformPoint(circleItem.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, t.BasisX, t.BasisY, t.BasisZ) + point_IFCCARTESIANPOINT,
+                            var circle = CreateModelCircle(docFam, TransformPoint(circleItem.IFCAXIS2PLACEMENT3D_1.IFCCARTESIANPOINT_1.Point, t.BasisX, t.BasisY, t.BasisZ) + point_IFCCARTESIANPOINT,
                                 t.BasisZ,
                                 t.BasisY,
                                 circleItem.Radius_2);
@@ -189,7 +189,7 @@ namespace SydeNia
         /// Returns point.X*dir1 + point.Y*dir2 + point.Z*dir3, a rotation with no translation.
         /// Example: (1,2,0) with dir1 (0,1,0) and dir2 (-1,0,0) gives (-2,1,0).
         /// </summary>
-        private static XYZ TranformPoint(XYZ point, XYZ dir1, XYZ dir2, XYZ dir3)
+        private static XYZ TransformPoint(XYZ point, XYZ dir1, XYZ dir2, XYZ dir3)
         {
             XYZ a = new XYZ(point.X * dir1.X, point.X * dir1.Y, point.X * dir1.Z);
             XYZ b = new XYZ(point.Y * dir2.X, point.Y * dir2.Y, point.Y * dir2.Z);

@@ -6,7 +6,7 @@ namespace SydeNia
 {
     /// <summary>
     /// The first field is kept as a single code and the second as a list of codes. Quoted text
-    /// arrives without its quotes through helpAA.aa.
+    /// arrives without its quotes through IfcArguments.Split.
     /// </summary>
     internal class IFCSTYLEDITEM
     {
@@ -22,7 +22,7 @@ namespace SydeNia
             IFCName = "IFCSTYLEDITEM";
             Kod = line.Substring(CustomIndex.CustomIndexOf(line, '#', 1), CustomIndex.CustomIndexOf(line, '=', 1) - CustomIndex.CustomIndexOf(line, '#', 1)).Trim();
 
-            var res = helpAA.aa(line);
+            var res = IfcArguments.Split(line);
             IFCEXTRUDEDAREASOLID_1ST = res[0];
 
             IFCPRESENTATIONSTYLEASSIGNMENT_2ST = new List<string>();
@@ -49,7 +49,7 @@ namespace SydeNia
             IFCName = "IFCPRESENTATIONSTYLEASSIGNMENT";
             Kod = line.Substring(CustomIndex.CustomIndexOf(line, '#', 1), CustomIndex.CustomIndexOf(line, '=', 1) - CustomIndex.CustomIndexOf(line, '#', 1)).Trim();
 
-            var res = helpAA.aa(line);
+            var res = IfcArguments.Split(line);
             IFCSURFACESTYLE_1ST = new List<string>();
             // A list with no comma gives one entry, so "()" yields a single empty string.
             if (res[0].Contains(","))
@@ -60,7 +60,7 @@ namespace SydeNia
         }
     }
     /// <summary>
-    /// Name_1 and Text_2 are the first two fields, already unquoted by helpAA.aa before
+    /// Name_1 and Text_2 are the first two fields, already unquoted by IfcArguments.Split before
     /// ConvertText.
     /// </summary>
     internal class IFCSURFACESTYLE
@@ -76,7 +76,7 @@ namespace SydeNia
             IFCName = "IFCSURFACESTYLE";
             Kod = line.Substring(CustomIndex.CustomIndexOf(line, '#', 1), CustomIndex.CustomIndexOf(line, '=', 1) - CustomIndex.CustomIndexOf(line, '#', 1)).Trim();
 
-            var res = helpAA.aa(line);
+            var res = IfcArguments.Split(line);
             Name_1 = CustomIndex.ConvertText(res[0]);
             Text_2 = CustomIndex.ConvertText(res[1]);
             IFCSURFACESTYLERENDERING_3ST = new List<string>();
@@ -107,7 +107,7 @@ namespace SydeNia
             IFCName = "IFCSURFACESTYLERENDERING";
             Kod = line.Substring(CustomIndex.CustomIndexOf(line, '#', 1), CustomIndex.CustomIndexOf(line, '=', 1) - CustomIndex.CustomIndexOf(line, '#', 1)).Trim();
 
-            var res = helpAA.aa(line);
+            var res = IfcArguments.Split(line);
             IFCCOLOURRGB_1ST = res[0];
             // An unset transparency, "$", counts as 0, fully opaque.
             Visibility_2 = double.TryParse(res[1], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out double visibility) ? visibility : 0;
@@ -134,7 +134,7 @@ namespace SydeNia
             IFCName = "IFCCOLOURRGB";
             Kod = line.Substring(CustomIndex.CustomIndexOf(line, '#', 1), CustomIndex.CustomIndexOf(line, '=', 1) - CustomIndex.CustomIndexOf(line, '#', 1)).Trim();
 
-            var res = helpAA.aa(line);
+            var res = IfcArguments.Split(line);
             Nothing_1 = res[0];
             // Invariant culture reads "0.5" the same under any system locale, and NumberStyles.Any
             // also accepts a bare trailing point such as "1.". Each component throws on

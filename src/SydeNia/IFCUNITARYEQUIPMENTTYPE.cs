@@ -26,7 +26,7 @@ namespace SydeNia
 
             // res holds the fields in order, with quotes and list parentheses already removed, so
             // a list field reads "#7,#8".
-            var res = helpAA.aa(line);
+            var res = IfcArguments.Split(line);
             ID_kod_1 = res[0];
             IFCOWNERHISTORY_2ST = res[1];
             Name_3 = CustomIndex.ConvertText(res[2]);
@@ -45,7 +45,7 @@ namespace SydeNia
             Type_10 = res[9];
         }
     }
-    static class helpAA
+    static class IfcArguments
     {
         /// <summary>
         /// Splits a record's argument text into top-level fields. Quoted text is swapped out first,
@@ -54,7 +54,7 @@ namespace SydeNia
         /// outer parentheses of a field are taken off, so a nested list keeps its inner ones, and a
         /// typed value such as IFCLABEL('x') gives its value, x.
         /// </summary>
-        internal static string[] aa(string s)
+        internal static string[] Split(string s)
         {
             //take all in internal '' and remove them, and save
             var res = s.Substring(s.IndexOf("(") + 1, s.LastIndexOf(")") - s.IndexOf("(") - 1).Trim().Split('\'');
@@ -68,12 +68,12 @@ namespace SydeNia
             
             //take all in internal () and remove them, and save
             var res1 = string.Join("", res);
-            var IFCREPRESENTATIONMAP = new List<string>();
+            var lists = new List<string>();
             var outside = new System.Text.StringBuilder();
             for (int i = 0, depth = 0, start = 0; i < res1.Length; i++)
             {
                 if (res1[i] == '(' && depth++ == 0) start = i + 1;
-                else if (res1[i] == ')' && --depth == 0) { IFCREPRESENTATIONMAP.Add(res1.Substring(start, i - start)); outside.Append("$$$$**&&&&"); }
+                else if (res1[i] == ')' && --depth == 0) { lists.Add(res1.Substring(start, i - start)); outside.Append("$$$$**&&&&"); }
                 else if (depth == 0) outside.Append(res1[i]);
             }
             //take all other parameters
@@ -85,7 +85,7 @@ namespace SydeNia
                 // and c2 pair each one with its saved text, also where a text stands in a list.
                 if (res2[i].EndsWith("$$$$**&&&&"))
                 {
-                    res2[i] = IFCREPRESENTATIONMAP[c];
+                    res2[i] = lists[c];
                     c++;
                 }
                 for (int k; (k = res2[i].IndexOf("$$$$&&&&")) >= 0; c2++)

@@ -130,7 +130,7 @@ namespace SydeNia.Tests
             Assert.Equal((250.0, 0.0, 1.5, 120.0), (round.Diameter_Width_numb_4, round.Height_numb_5, round.flow_9, round.pressure_10));
             var rendering = new IFCSURFACESTYLERENDERING("#61= IFCSURFACESTYLERENDERING(#60,$,IFCNORMALISEDRATIOMEASURE(0.65),$,$,$,IFCNORMALISEDRATIOMEASURE(0.25),IFCSPECULAREXPONENT(64.),.NOTDEFINED.);");
             Assert.Equal((0.0, "0.65", "0.25"), (rendering.Visibility_2, rendering.Nothing_3, rendering.Nothing_7));
-            Assert.Equal(new[] { "a", "#3", "x,(#1,#2)", "b" }, helpAA.aa("#9= IFCX('a',#3,('x',(#1,#2)),'b');"));
+            Assert.Equal(new[] { "a", "#3", "x,(#1,#2)", "b" }, IfcArguments.Split("#9= IFCX('a',#3,('x',(#1,#2)),'b');"));
 
             var electric = new KONEKTOR("/*||(#56,'ep1',3,400,16,'CYKY 5x2,5','C16')*/");
             Assert.Equal((3.0, 400.0, 16.0, "CYKY 5x2,5", "C16"), (electric.faze_numb_4, electric.voltage_numb_5, electric.amp_numb_6, electric.cable_7, electric.jisteni_8));
@@ -172,7 +172,7 @@ namespace SydeNia.Tests
         {
             var moved = (List<XYZ>)Call("ApplyTransform", new List<XYZ> { new XYZ(1, 0, 0) }, Transform.CreateTranslation(new XYZ(0, 0, 5)));
             Assert.True(moved.Single().IsAlmostEqualTo(new XYZ(1, 0, 5)));
-            var turned = (XYZ)Call("TranformPoint", new XYZ(1, 2, 3), XYZ.BasisY, -XYZ.BasisX, XYZ.BasisZ);
+            var turned = (XYZ)Call("TransformPoint", new XYZ(1, 2, 3), XYZ.BasisY, -XYZ.BasisX, XYZ.BasisZ);
             Assert.True(turned.IsAlmostEqualTo(new XYZ(-2, 1, 3)));
         }
     }
