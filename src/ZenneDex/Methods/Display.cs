@@ -234,15 +234,15 @@ namespace ZenneDex.Methods
             {
                 // Search order: active view, then other open views, then every 3D view in the
                 // document. The first hit wins.
-                foreach (var uiWiew in uidoc.GetOpenUIViews().ToList())
+                foreach (var openView in uidoc.GetOpenUIViews().ToList())
                 {
-                    found = new FilteredElementCollector(doc, uiWiew.ViewId)
+                    found = new FilteredElementCollector(doc, openView.ViewId)
                                 .OfType<Element>()
                                 .Any(a => elements.Select(b => b.IntegerValue())
                                 .Contains(a.Id.IntegerValue()));
                     if (found)
                     {
-                        activeView = doc.GetElement(uiWiew.ViewId) as View;
+                        activeView = doc.GetElement(openView.ViewId) as View;
                         uidoc.ActiveView = activeView;
                         break;
                     }

@@ -10,7 +10,7 @@ namespace ZenneDex.Methods {
         #region Geometry Comparing
 
         private const double _eps = 1.0e-9;
-        private const int _eps2 = 9;
+        private const int _epsDigits = 9;
 
         /// <summary>
         /// The comparison is strict, so a value exactly equal to the tolerance does not count as
@@ -57,16 +57,16 @@ namespace ZenneDex.Methods {
         }
 
         /// <summary>
-        /// Inclusive on all six faces, with both sides rounded through CCMath.Round using _eps2, so
+        /// Inclusive on all six faces, with both sides rounded through CCMath.Round using _epsDigits, so
         /// a point lying on a face still passes.
         /// </summary>
         public static bool ContainsPoint(this BoundingBoxXYZ bb, XYZ p) {
-            return (CCMath.Round(bb.Min.X, _eps2) <= CCMath.Round(p.X, _eps2)) &&
-                (CCMath.Round(bb.Min.Y, _eps2) <= CCMath.Round(p.Y, _eps2)) &&
-                (CCMath.Round(bb.Min.Z, _eps2) <= CCMath.Round(p.Z, _eps2)) &&
-                (CCMath.Round(p.X, _eps2) <= CCMath.Round(bb.Max.X, _eps2)) &&
-                (CCMath.Round(p.Y, _eps2) <= CCMath.Round(bb.Max.Y, _eps2)) &&
-                (CCMath.Round(p.Z, _eps2) <= CCMath.Round(bb.Max.Z, _eps2));
+            return (CCMath.Round(bb.Min.X, _epsDigits) <= CCMath.Round(p.X, _epsDigits)) &&
+                (CCMath.Round(bb.Min.Y, _epsDigits) <= CCMath.Round(p.Y, _epsDigits)) &&
+                (CCMath.Round(bb.Min.Z, _epsDigits) <= CCMath.Round(p.Z, _epsDigits)) &&
+                (CCMath.Round(p.X, _epsDigits) <= CCMath.Round(bb.Max.X, _epsDigits)) &&
+                (CCMath.Round(p.Y, _epsDigits) <= CCMath.Round(bb.Max.Y, _epsDigits)) &&
+                (CCMath.Round(p.Z, _epsDigits) <= CCMath.Round(bb.Max.Z, _epsDigits));
         }
 
         /// <summary>
@@ -1130,11 +1130,11 @@ namespace ZenneDex.Methods {
             }
             return solid;
         }
-        public static Solid GetSolid(this Element el, Options o, Transform tranform) {
+        public static Solid GetSolid(this Element el, Options o, Transform transform) {
             var solid = GetSolid(el, o);
             if (solid == null)
                 return solid;
-            return SolidUtils.CreateTransformed(solid, tranform);
+            return SolidUtils.CreateTransformed(solid, transform);
         }
         /// <summary>
         /// Keeps solids with positive volume, or all solids when volume0 is set. Instance solids
@@ -1188,9 +1188,9 @@ namespace ZenneDex.Methods {
         /// <summary>
         /// Subcomponents are not included here, because getSubComponent keeps its default.
         /// </summary>
-        public static List<Solid> GetSolids(this Element el, Options o, Transform tranform, bool volume0 = false, bool asSymbol = false) {
+        public static List<Solid> GetSolids(this Element el, Options o, Transform transform, bool volume0 = false, bool asSymbol = false) {
             var solids = GetSolids(el, o, volume0, asSymbol);
-            return solids.Select(a => SolidUtils.CreateTransformed(a, tranform)).ToList();
+            return solids.Select(a => SolidUtils.CreateTransformed(a, transform)).ToList();
         }
         /// <summary>
         /// Collects both endpoints of every edge, so shared vertices repeat. A solid with no edges
