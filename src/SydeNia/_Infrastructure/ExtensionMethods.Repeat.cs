@@ -19,7 +19,7 @@ namespace SydeNia._Infrastructure
             return vector;
         }
 
-        public static XYZ Abss(this XYZ vector)
+        public static XYZ AbsComponents(this XYZ vector)
         {
             // Every component is made positive, which changes the direction: (-1, 2, -3) becomes
             // (1, 2, 3).

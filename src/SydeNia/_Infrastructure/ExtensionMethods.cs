@@ -28,7 +28,7 @@ namespace SydeNia._Infrastructure
             }
         }
 
-        public static XYZ Abss(this XYZ vector)
+        public static XYZ AbsComponents(this XYZ vector)
         {
    
             return new XYZ(Math.Abs(vector.X), Math.Abs(vector.Y), Math.Abs(vector.Z));    
