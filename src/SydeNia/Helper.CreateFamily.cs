@@ -1162,10 +1162,10 @@ namespace SydeNia
                 // instances gathers every family instance placed or found during the import.
                 List<FamilyInstance> instances = new List<FamilyInstance>();
                 //Nalezení parametrů k odběrným místům
-                bool openBool = false;
+                bool placeFamily = false;
                 // These are the locations of the first family's placed instances. Each later
                 // family gets one new instance at each of these points.
-                List<XYZ> isInstances = new List<XYZ>();
+                List<XYZ> placedPoints = new List<XYZ>();
                 // All project-side transactions of the import run inside this group, and
                 // Assimilate below merges them into a single undo step. Changes inside the
                 // separate family document are not part of the group.
@@ -1188,34 +1188,34 @@ namespace SydeNia
                             Progress(() => ProgressBarControl.OtevriProgessBar());
                             Progress(() => ProgressBarControl.NastavRozsah(terminalProp.Count + 2 + terminal.IFCPRODUCTDEFINITIONSHAPE_7.IFCSHAPEREPRESENTATION_3.IFCMAPPEDITEM_4.Count));
                             //načtu RFA soubor the rodiny
-                            byte[] r;
+                            byte[] template;
                             // The template bytes are chosen from the running Revit version. Any
                             // version not listed falls back to the 2023 template.
                             switch (uiapp.Application.VersionNumber)//Revit verze
                             {
                                 case "2021":
-                                    r = Properties.Resources.familyGen2021;
+                                    template = Properties.Resources.familyGen2021;
                                     break;
                                 case "2022":
-                                    r = Properties.Resources.familyGen2022;
+                                    template = Properties.Resources.familyGen2022;
                                     break;
                                 case "2023":
-                                    r = Properties.Resources.familyGen2023;
+                                    template = Properties.Resources.familyGen2023;
                                     break;
                                 case "2024":
-                                    r = Properties.Resources.familyGen2024;
+                                    template = Properties.Resources.familyGen2024;
                                     break;
                                 case "2025":
-                                    r = Properties.Resources.familyGen2025;
+                                    template = Properties.Resources.familyGen2025;
                                     break;
                                 case "2026":
-                                    r = Properties.Resources.familyGen2026;
+                                    template = Properties.Resources.familyGen2026;
                                     break;
                                 case "2027":
-                                    r = Properties.Resources.familyGen2027;
+                                    template = Properties.Resources.familyGen2027;
                                     break;
                                 default:
-                                    r = Properties.Resources.familyGen2023;
+                                    template = Properties.Resources.familyGen2023;
                                     break;
                             }
 
@@ -1223,7 +1223,7 @@ namespace SydeNia
                             string familyName = "";
                             // The template is read from memory, so no template file has to be
                             // shipped next to the add-in.
-                            using (Stream fs = new MemoryStream(r))
+                            using (Stream fs = new MemoryStream(template))
                             {
                                 if (fs == null)
                                 {
@@ -1319,10 +1319,10 @@ namespace SydeNia
                                     {
                                         // The parameter named by LangCZ[9] is looked up in the
                                         // template and set to 0 when found.
-                                        FamilyParameter newParameterX = doc2.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(a => a.Definition.Name == Language.LangCZ[9]);
-                                        if (newParameterX != null)
+                                        FamilyParameter serviceArea = doc2.FamilyManager.Parameters.OfType<FamilyParameter>().FirstOrDefault(a => a.Definition.Name == Language.LangCZ[9]);
+                                        if (serviceArea != null)
                                         {
-                                            doc2.FamilyManager.Set(newParameterX, 0);
+                                            doc2.FamilyManager.Set(serviceArea, 0);
                                         }
                                         // For Czech, nothing is renamed. For Russian and every
                                         // other language, a category style and three template
@@ -1345,9 +1345,9 @@ namespace SydeNia
                                                 structural.Name = Language.LangRU[9];
                                                 Element general = doc2.GetElement(new ElementId(1275957L));
                                                 general.Name = Language.LangRU[9];
-                                                if (newParameterX != null)
+                                                if (serviceArea != null)
                                                 {
-                                                    doc2.FamilyManager.RenameParameter(newParameterX, Language.LangRU[9]);
+                                                    doc2.FamilyManager.RenameParameter(serviceArea, Language.LangRU[9]);
                                                 }
                                             }
                                             else
@@ -1361,9 +1361,9 @@ namespace SydeNia
                                                 structural.Name = Language.LangEN[9];
                                                 Element general = doc2.GetElement(new ElementId(1275957L));
                                                 general.Name = Language.LangEN[9];
-                                                if (newParameterX != null)
+                                                if (serviceArea != null)
                                                 {
-                                                    doc2.FamilyManager.RenameParameter(newParameterX, Language.LangEN[9]);
+                                                    doc2.FamilyManager.RenameParameter(serviceArea, Language.LangEN[9]);
                                                 }
                                             }
                                         }
@@ -1462,48 +1462,48 @@ namespace SydeNia
                                                             // New parameters are instance parameters. Each is
                                                             // added, filled and recorded for the later sync in
                                                             // the same step.
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.String.Text, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsString_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.String.Text, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsString_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaS = item.ParameterValueAsString_3 });
                                                         }
                                                         else if (item.ParameterValueAsArea_3 > -10000000)
                                                         {
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Area, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsArea_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Area, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsArea_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsArea_3 });
                                                         }
                                                         else if (item.ParameterValueAsVolume_3 > -10000000)
                                                         {
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Volume, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsVolume_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Volume, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsVolume_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsVolume_3 });
                                                         }
                                                         else if (item.ParameterValueAsDouble_3 > -10000000)
                                                         {
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Number, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsDouble_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Number, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsDouble_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsDouble_3 });
                                                         }
                                                         else if (item.ParameterValueAsNoise_3 > -10000000)
                                                         {
                                                             // Noise values are stored as plain numbers, without
                                                             // a unit-bearing spec.
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Number, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsNoise_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Number, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsNoise_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsNoise_3 });
                                                         }
                                                         else if (item.ParameterValueAsVOLUMETRICFLOWRATEMEASURE_3 > -10000000)
                                                         {
                                                             // Flow values use the AirFlow spec, so Revit handles
                                                             // them as air-flow quantities.
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.AirFlow, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsVOLUMETRICFLOWRATEMEASURE_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.AirFlow, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsVOLUMETRICFLOWRATEMEASURE_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsVOLUMETRICFLOWRATEMEASURE_3 });
                                                         }
                                                         else if (item.ParameterValueAsLength_3 > -10000000)
                                                         {
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Length, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsLength_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Length, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsLength_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsLength_3 });
                                                         }
                                                         else if (item.ParameterValueAsInteger_3 > -10000000)
@@ -1511,38 +1511,38 @@ namespace SydeNia
                                                             // Integer values are recorded in the double field
                                                             // HodnotaD. The later sync only rewrites double and
                                                             // string parameters.
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Int.Integer, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsInteger_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Int.Integer, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsInteger_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsInteger_3 });
                                                         }
                                                         else if (item.ParameterValueAsMass_3 > -10000000)
                                                         {
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Mass, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsMass_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Mass, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsMass_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsMass_3 });
                                                         }
                                                         else if (item.ParameterValueAsPressure_3 > -10000000)
                                                         {
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.HvacPressure, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsPressure_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.HvacPressure, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsPressure_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsPressure_3 });
                                                         }
                                                         else if (item.ParameterValueAsPower_3 > -10000000)
                                                         {
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.ElectricalPower, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsPower_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.ElectricalPower, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsPower_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsPower_3 });
                                                         }
                                                         else if (item.ParameterValueAsVoltage_3 > -10000000)
                                                         {
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.ElectricalPotential, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsVoltage_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.ElectricalPotential, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsVoltage_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsVoltage_3 });
                                                         }
                                                         else if (item.ParameterValueAsElectricCurrent_3 > -10000000)
                                                         {
-                                                            FamilyParameter newParameter3 = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Current, true);
-                                                            doc2.FamilyManager.Set(newParameter3, item.ParameterValueAsElectricCurrent_3);
+                                                            FamilyParameter newParameter = doc2.FamilyManager.AddParameter(item.ParameterName_1, unity, SpecTypeId.Current, true);
+                                                            doc2.FamilyManager.Set(newParameter, item.ParameterValueAsElectricCurrent_3);
                                                             parametrEdits.Add(new ParametrEdit() { Jmeno = item.ParameterName_1, HodnotaD = item.ParameterValueAsElectricCurrent_3 });
                                                         }
 
@@ -1623,13 +1623,13 @@ namespace SydeNia
                             {
                                 // The family is loaded into the project using FamilyOption.
                                 Family f = doc2.LoadFamily(doc, new FamilyOption());
-                                // openBool becomes true only when the project has no instance of
+                                // placeFamily becomes true only when the project has no instance of
                                 // the loaded family. Once set, it stays true for later terminals
                                 // in this import.
                                 if (new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().FirstOrDefault(a => a.Symbol.FamilyName == f.Name) == null)
                                 {
 
-                                    openBool = true;
+                                    placeFamily = true;
                                 }
 
                                 // The family document is closed before the project transaction
@@ -1712,7 +1712,7 @@ namespace SydeNia
                                 Progress(() => ProgressBarControl.ZavriProgessBar());
                                 // Placement happens only when at least one family in this run had
                                 // no instances in the project.
-                                if (openBool)
+                                if (placeFamily)
                                 {
                                     // The first placed family is placed interactively by the user,
                                     // and every later one is copied to the same points.
@@ -1756,7 +1756,7 @@ namespace SydeNia
                                             // stays true.
                                             List<FamilyInstance> familyInstances = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Where(a => a.Symbol.FamilyName == f.Name).ToList();
                                             instances.AddRange(familyInstances);
-                                            isInstances.AddRange(familyInstances.Select(a => (a.Location as LocationPoint).Point));
+                                            placedPoints.AddRange(familyInstances.Select(a => (a.Location as LocationPoint).Point));
                                             // Setting první to false switches every following
                                             // family to automatic placement at the recorded
                                             // points.
@@ -1781,13 +1781,13 @@ namespace SydeNia
                                                 {
                                                     family.Activate();
                                                 }
-                                                foreach (XYZ isInstance in isInstances)
+                                                foreach (XYZ placedPoint in placedPoints)
                                                 {
                                                     if (!familyLoad.Contains(false))
                                                     {
                                                         // A new non-structural instance is created at each
                                                         // recorded point, offset by posuv.
-                                                        FamilyInstance instance = doc.Create.NewFamilyInstance(isInstance + posuv, family, StructuralType.NonStructural);
+                                                        FamilyInstance instance = doc.Create.NewFamilyInstance(placedPoint + posuv, family, StructuralType.NonStructural);
                                                         instances.Add(instance);
                                                     }
 
