@@ -52,8 +52,7 @@ namespace SydeNia
             XYZ x = new XYZ(point.X * dir1.X, point.X * dir1.Y, point.X * dir1.Z);
             XYZ y = new XYZ(point.Y * dir2.X, point.Y * dir2.Y, point.Y * dir2.Z);
             XYZ z = new XYZ(point.Z * dir3.X, point.Z * dir3.Y, point.Z * dir3.Z);
-            XYZ pointNew = x + y + z;
-            return pointNew;
+            return x + y + z;
         }
         #endregion //TransformVektoru
 
