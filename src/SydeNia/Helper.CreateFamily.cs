@@ -59,7 +59,7 @@ namespace SydeNia
 
                 // This collects one Volume per usable solid profile. Every mapped item of every
                 // terminal later receives the full list through CreateGeometryAndTransform.
-                List<Volume> lines = new List<Volume>();
+                List<Volume> volumes = new List<Volume>();
 
                 //přepínače !!!
                 bool první = true;
@@ -907,21 +907,21 @@ namespace SydeNia
                         // are left empty.
                         if (item.IFCCIRCLEPROFILEDEF_1 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, item.IFCDIRECTION_3.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, null, null, null, barva, barvaVisibility));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, item.IFCDIRECTION_3.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, null, null, null, barva, barvaVisibility));
                         }
 
                         // For a polyline outline, the radius slots are 0 and the profile is passed
                         // as its list of points.
                         if (item.IFCARBITRARYCLOSEDPROFILEDEF_1 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, item.IFCDIRECTION_3.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, null, barva, barvaVisibility));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, item.IFCDIRECTION_3.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, null, barva, barvaVisibility));
                         }
 
                         // Composite outlines are passed in the curve-list slot. Only a solid that
                         // had at least one segment reaches this branch.
                         if (listcurves.Count != 0)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, item.IFCDIRECTION_3.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, null, null, listcurves, null, barva, barvaVisibility));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, item.IFCDIRECTION_3.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, null, null, listcurves, null, barva, barvaVisibility));
                         }
                     }
                     catch
@@ -959,17 +959,17 @@ namespace SydeNia
                             // The third argument is now the axis location, which extrusions leave
                             // null. That is how the two solid types can be told apart from the
                             // arguments.
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, null, null, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, null, null, null, false, 0));
                         }
 
                         if (item.IFCARBITRARYCLOSEDPROFILEDEF_1 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, null, false, 0));
                         }
 
                         if (listcurves.Count != 0)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, null, null, listcurves, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, null, null, listcurves, null, false, 0));
                         }
                     }
                     catch
@@ -1026,47 +1026,47 @@ namespace SydeNia
                         // point and curve slots are null.
                         if (item.IFCCIRCLEPROFILEDEF_1 != null && item.IFCCIRCLEPROFILEDEF_5 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, item.IFCCIRCLEPROFILEDEF_1.polomer_4, item.IFCCIRCLEPROFILEDEF_5.polomer_4, null, null, null, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, item.IFCCIRCLEPROFILEDEF_1.polomer_4, item.IFCCIRCLEPROFILEDEF_5.polomer_4, null, null, null, null, false, 0));
                         }
 
                         if (item.IFCARBITRARYCLOSEDPROFILEDEF_1 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_5 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, false, 0));
                         }
 
                         if (listcurves.Count != 0 && listcurves2.Count != 0)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, null, null, listcurves, listcurves2, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, null, null, listcurves, listcurves2, false, 0));
                         }
 
                         // A polyline start with a circle end: the start circle slots stay null and
                         // 0, and the end circle supplies the second centre and radius.
                         if (item.IFCARBITRARYCLOSEDPROFILEDEF_1 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3 != null && item.IFCCIRCLEPROFILEDEF_5 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, 0, item.IFCCIRCLEPROFILEDEF_5.polomer_4, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, 0, item.IFCCIRCLEPROFILEDEF_5.polomer_4, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, null, false, 0));
                         }
                         if (item.IFCCIRCLEPROFILEDEF_1 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_5 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, false, 0));
                         }
                         // A polyline start with a composite end: the end outline goes into the
                         // second curve-list slot.
                         if (item.IFCARBITRARYCLOSEDPROFILEDEF_1 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3 != null && listcurves2.Count != 0)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, listcurves2, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, listcurves2, false, 0));
                         }
                         if (listcurves.Count != 0 && item.IFCARBITRARYCLOSEDPROFILEDEF_5 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, null, item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), listcurves, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, null, 0, 0, null, item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), listcurves, null, false, 0));
                         }
 
                         if (item.IFCCIRCLEPROFILEDEF_1 != null && listcurves2.Count != 0)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, null, null, listcurves2, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, null, null, listcurves2, false, 0));
                         }
                         if (listcurves.Count != 0 && item.IFCCIRCLEPROFILEDEF_5 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, 0, item.IFCCIRCLEPROFILEDEF_5.polomer_4, null, null, listcurves, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCCARTESIANPOINT_1.Point, item.IFCAXIS1PLACEMENT_3.IFCDIRECTION_2.Direction, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.uhel_4, null, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, 0, item.IFCCIRCLEPROFILEDEF_5.polomer_4, null, null, listcurves, null, false, 0));
                         }
                     }
                     catch
@@ -1115,43 +1115,43 @@ namespace SydeNia
 
                         if (item.IFCCIRCLEPROFILEDEF_1 != null && item.IFCCIRCLEPROFILEDEF_5 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, item.IFCCIRCLEPROFILEDEF_1.polomer_4, item.IFCCIRCLEPROFILEDEF_5.polomer_4, null, null, null, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, item.IFCCIRCLEPROFILEDEF_1.polomer_4, item.IFCCIRCLEPROFILEDEF_5.polomer_4, null, null, null, null, false, 0));
                         }
 
                         if (item.IFCARBITRARYCLOSEDPROFILEDEF_1 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_5 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, false, 0));
                         }
 
                         if (listcurves.Count != 0 && listcurves2.Count != 0)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, null, null, listcurves, listcurves2, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, null, null, listcurves, listcurves2, false, 0));
                         }
 
                         if (item.IFCARBITRARYCLOSEDPROFILEDEF_1 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3 != null && item.IFCCIRCLEPROFILEDEF_5 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, 0, item.IFCCIRCLEPROFILEDEF_5.polomer_4, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, 0, item.IFCCIRCLEPROFILEDEF_5.polomer_4, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, null, false, 0));
                         }
                         if (item.IFCCIRCLEPROFILEDEF_1 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_5 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, false, 0));
                         }
                         if (item.IFCARBITRARYCLOSEDPROFILEDEF_1 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3 != null && listcurves2.Count != 0)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, listcurves2, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, item.IFCARBITRARYCLOSEDPROFILEDEF_1.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), null, null, listcurves2, false, 0));
                         }
                         if (listcurves.Count != 0 && item.IFCARBITRARYCLOSEDPROFILEDEF_5 != null && item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, null, item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), listcurves, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, null, 0, 0, null, item.IFCARBITRARYCLOSEDPROFILEDEF_5.IFCPOLYLINE_3.IFCCARTESIANPOINT_1.Select(a => a.Point).ToList(), listcurves, null, false, 0));
                         }
 
                         if (item.IFCCIRCLEPROFILEDEF_1 != null && listcurves2.Count != 0)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, null, null, listcurves2, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, item.IFCCIRCLEPROFILEDEF_1.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, null, item.IFCCIRCLEPROFILEDEF_1.polomer_4, 0, null, null, null, listcurves2, false, 0));
                         }
                         if (listcurves.Count != 0 && item.IFCCIRCLEPROFILEDEF_5 != null)
                         {
-                            lines.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, 0, item.IFCCIRCLEPROFILEDEF_5.polomer_4, null, null, listcurves, null, false, 0));
+                            volumes.Add(new Volume(item.Kod, item.IFCAXIS2PLACEMENT3D_2.IFCCARTESIANPOINT_1.Point, null, null, new List<XYZ> { item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_2.Direction, item.IFCAXIS2PLACEMENT3D_2.IFCDIRECTION_3.Direction }, item.delka_4, null, item.IFCCIRCLEPROFILEDEF_5.IFCAXIS2PLACEMENT2D_3.IFCCARTESIANPOINT_1.Point, 0, item.IFCCIRCLEPROFILEDEF_5.polomer_4, null, null, listcurves, null, false, 0));
                         }
                     }
                     catch
@@ -1309,7 +1309,7 @@ namespace SydeNia
                                 // polyline, circle and mapped-item lists.
                                 foreach (IFCMAPPEDITEM map in terminal.IFCPRODUCTDEFINITIONSHAPE_7.IFCSHAPEREPRESENTATION_3.IFCMAPPEDITEM_4)
                                 {
-                                    CreateGeometryAndTransform(map, lines, doc2, elementIdsJoin, konektors, IFCPOLYLINE, IFCCIRCLE, IFCMAPPEDITEM);
+                                    CreateGeometryAndTransform(map, volumes, doc2, elementIdsJoin, konektors, IFCPOLYLINE, IFCCIRCLE, IFCMAPPEDITEM);
                                     Progress(() => ProgressBarControl.AktualizujPrBar());
                                 }
 
