@@ -57,8 +57,8 @@ namespace ZenneDex.Methods {
         }
 
         /// <summary>
-        /// Inclusive on all six faces, with both sides rounded through CCMath.Round using _epsDigits, so
-        /// a point lying on a face still passes.
+        /// Inclusive on all six faces, with both sides rounded through CCMath.Round using
+        /// _epsDigits, so a point lying on a face still passes.
         /// </summary>
         public static bool ContainsPoint(this BoundingBoxXYZ bb, XYZ p) {
             return (CCMath.Round(bb.Min.X, _epsDigits) <= CCMath.Round(p.X, _epsDigits)) &&
